@@ -1547,7 +1547,7 @@ public class GameModeGame : MonoBehaviour
 
         Exit();
         Resources.UnloadUnusedAssets();
-        script_main.GameModeSet((int)Main.H_GAME_MODE_ID.RESULT);
+        script_main.GameModeSet((int)Main.GAME_MODE.RANKING);
         yield return 0;
     }
 

@@ -357,7 +357,7 @@ public class GameModeRanking : MonoBehaviour {
 			}
 		}
 		// Switching mode comes last, after every object created here has been destroyed.
-		script_main.GameModeSet((int)Main.DEF_GAME_MODE.TITLE);			//タイトル画面の状態へ
+		script_main.GameModeSet((int)Main.GAME_MODE.TITLE);			//タイトル画面の状態へ
 	}
 
 	//---------------------------------------------------------------------------------------------------------------------

@@ -201,28 +201,28 @@ public class GameModeStandSelect : MonoBehaviour
 			if(time <= 4.0f){
 				sprite_adust_suji.spriteName = "num4";
 				sprite_adust_suji_VR.spriteName = "num4";
-				if(time_once_flg_4 == false){time_once_flg_4 = true;script_audio_se_system.PlaySystemSe(AudioSeSystem.SE_sys_se_id_type.BTN);}
+				if(time_once_flg_4 == false){time_once_flg_4 = true;script_audio_se_system.PlaySystemSe((int)AudioSeSystem.SE_SYSTEM_ID.SYS_COUNT_DOWN);}
 			}
 			if(time <= 3.0f){
 				sprite_adust_suji.spriteName = "num3";
 				sprite_adust_suji_VR.spriteName = "num3";
-				if(time_once_flg_3 == false){time_once_flg_3 = true;script_audio_se_system.PlaySystemSe(AudioSeSystem.SE_sys_se_id_type.BTN);}
+				if(time_once_flg_3 == false){time_once_flg_3 = true;script_audio_se_system.PlaySystemSe((int)AudioSeSystem.SE_SYSTEM_ID.SYS_COUNT_DOWN);}
 			}
 			if(time <= 2.0f){
 				sprite_adust_suji.spriteName = "num2";
 				sprite_adust_suji_VR.spriteName = "num2";
-				if(time_once_flg_2 == false){time_once_flg_2 = true;script_audio_se_system.PlaySystemSe(AudioSeSystem.SE_sys_se_id_type.BTN);}
+				if(time_once_flg_2 == false){time_once_flg_2 = true;script_audio_se_system.PlaySystemSe((int)AudioSeSystem.SE_SYSTEM_ID.SYS_COUNT_DOWN);}
 			}
 			if(time <= 1.0f){
 				sprite_adust_suji.spriteName = "num1";
 				sprite_adust_suji_VR.spriteName = "num1";
-				if(time_once_flg_1 == false){time_once_flg_1 = true;script_audio_se_system.PlaySystemSe(AudioSeSystem.SE_sys_se_id_type.BTN);}
+				if(time_once_flg_1 == false){time_once_flg_1 = true;script_audio_se_system.PlaySystemSe((int)AudioSeSystem.SE_SYSTEM_ID.SYS_COUNT_DOWN);}
 			}
 			if(time <= 0.0f){
 				sprite_adust_suji.spriteName = "num0";
 				sprite_adust_suji_VR.spriteName = "num0";
-				// Reaching zero plays the START sound instead of the button sound.
-				if(time_once_flg_0 == false){time_once_flg_0 = true;script_audio_se_system.PlaySystemSe(AudioSeSystem.SE_sys_se_id_type.START);}
+				// Reaching zero plays the go sound instead of the countdown sound.
+				if(time_once_flg_0 == false){time_once_flg_0 = true;script_audio_se_system.PlaySystemSe((int)AudioSeSystem.SE_SYSTEM_ID.SYS_COUNT_GO);}
 			}
 
 			// A frame where time is exactly 0 still shows "num0" and waits one more frame before
@@ -274,8 +274,8 @@ public class GameModeStandSelect : MonoBehaviour
 		obj_title_stripe_2.SetActive(false);
 		obj_sprite_adust_suji.SetActive(false);
 
-		// The headset path hands over to the same P_SELECT mode as the normal path.
-		script_main.GameModeSet(Main.GAME_MODE.P_SELECT );
+		// The headset path hands over to the same GAME mode as the normal path.
+		script_main.GameModeSet((int)Main.GAME_MODE.GAME );
 
 	}
 

@@ -186,7 +186,7 @@ public class GameModeTitle : MonoBehaviour
 		button_push_start_l_flg = false;
 		button_push_start_r_flg = false;
 
-		script_audio_bgm.PlayBgm( AudioBgm.S_BGM_ID.DANCE );
+		script_audio_bgm.PlayBgm( (int)GameModeGame_AudioBgm.BGM_ID.TITLE_LOOP );
 
 		GameObject obj_banner = obj_ui_root.transform.FindChild("ButtonBanner").gameObject;
 		
@@ -299,7 +299,7 @@ public class GameModeTitle : MonoBehaviour
 			if(title_loop_end_flg || compass_flg ){
 
 				script_audio_bgm.StopGameBgm();
-				script_audio_se_system.PlaySystemSe(AudioSeSystem.SE_sys_se_id_type.START);
+				script_audio_se_system.PlaySystemSe((int)AudioSeSystem.SE_SYSTEM_ID.SYS_TITLE_PUSH_BUTTON);
 
 				// Waits for the fade-out before hiding the title and unloading, so no change shows
 				// on screen.
@@ -335,8 +335,8 @@ public class GameModeTitle : MonoBehaviour
 
 		script_game.stage_select_id = 1;
 
-		// The right start button or a magnet flick selects the headset camera path (S_SELECT);
-		// anything else takes P_SELECT.
+		// The right start button or a magnet flick selects the headset camera path (ADJUST);
+		// anything else takes GAME.
 		if(button_push_start_r_flg){
 			script_game.dive_camera_use_flg = true;
 		}else{
@@ -348,9 +348,9 @@ public class GameModeTitle : MonoBehaviour
 		}
 
 		if(script_game.dive_camera_use_flg){
-			script_main.GameModeSet( Main.GAME_MODE.S_SELECT );
+			script_main.GameModeSet( (int)Main.GAME_MODE.ADJUST );
 		}else{
-			script_main.GameModeSet( Main.GAME_MODE.P_SELECT );
+			script_main.GameModeSet( (int)Main.GAME_MODE.GAME );
 		}
 
 	}

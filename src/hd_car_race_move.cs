@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using HedgehogTeam.EasyTouch;
 
 public class hd_car_race_move : MonoBehaviour
 {

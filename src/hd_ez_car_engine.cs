@@ -92,6 +92,7 @@ public class hd_ez_car_engine : MonoBehaviour {
 	public float H_IO_HANDLE_CONTROLLER_STEER_LIMIT = 0.85f;				//ハンドルの最大
 	public float H_IO_HANDLE_CONTROLLER_STEER_RATE_CHANGE_LR = 0.8f;		//左右入力時の増減倍率
 	public float H_IO_HANDLE_CONTROLLER_STEER_RATE_CHANGE_CENTER = 0.32f;	//左右入力でない場合の中央値に戻る方の倍率
+	public const int H_TORQUE_CURB_RESO = (int)GameModeGame.H_CAR_ENGINE_TORQUE_CURVE_TBL.MAX;	//トルクカーブの分解能
 	public float H_FRAME_RATE = 30f;	//フレームレート、キャラや環境によって変更するとよし
 	// Use this for initialization
 	void Awake(){
