@@ -10,10 +10,13 @@ public class Math : MonoBehaviour
 	private float[] sin_tbl = new float[361];
 
 	/// <summary>
-	/// The speed conversions count frames at the frame rate given and metres per km/h step: 1 km/h
-	/// is 1000 / 3600 per second.
+	/// The course unit is 10 cm. CalcSpeed_2_LengthGet gives centimetres a frame, which the callers
+	/// scale by 0.1 into course units; CalcLength_2_SpeedGet takes metres a frame, which the callers
+	/// make by scaling course units by 0.1. So CalcLength_2_SpeedGet(CalcSpeed_2_LengthGet(k) * 0.1
+	/// * 0.1) is k again.
 	/// </summary>
-	private const float KM_H_2_LENGTH_PER_SEC = 1000.0f / 3600.0f;
+	private const float KM_H_2_CM_PER_SEC = 100000.0f / 3600.0f;
+	private const float KM_H_2_M_PER_SEC = 1000.0f / 3600.0f;
 
 	/// <summary>
 	/// CalcMinimumTurningFrameRadius counts its frames at the car engine's 30 fps (H_FRAME_RATE).
@@ -95,20 +98,21 @@ public class Math : MonoBehaviour
 		return v * dst_scale / src_scale;
 	}
 
-	// Distance covered in one frame at km_h, at frame_rate frames a second, times scale.
+	// Centimetres covered in one frame at km_h, at frame_rate frames a second, times scale.
 	public float CalcSpeed_2_LengthGet(float km_h, float scale, int frame_rate){
-		return km_h * KM_H_2_LENGTH_PER_SEC / frame_rate * scale;
+		return km_h * KM_H_2_CM_PER_SEC / frame_rate * scale;
 	}
 
-	// The inverse of CalcSpeed_2_LengthGet: km/h from the distance covered in one frame.
+	// km/h from the metres covered in one frame, at frame_rate frames a second, over scale.
 	public float CalcLength_2_SpeedGet(float length, float scale, int frame_rate){
-		return length * frame_rate / KM_H_2_LENGTH_PER_SEC / scale;
+		return length * frame_rate / KM_H_2_M_PER_SEC / scale;
 	}
 
 	// The largest heading change in one frame (degrees) for a car at speed_km_h that turns no
-	// tighter than minimum_turning_radius: the arc of one frame's travel on that circle.
+	// tighter than minimum_turning_radius (course units): the arc of one frame's travel on that
+	// circle.
 	public float CalcMinimumTurningFrameRadius(float speed_km_h, float minimum_turning_radius){
-		float length = CalcSpeed_2_LengthGet(speed_km_h, 1.0f, TURNING_FRAME_RATE);
+		float length = CalcSpeed_2_LengthGet(speed_km_h, 1.0f, TURNING_FRAME_RATE) * 0.1f;
 		return length / minimum_turning_radius * Mathf.Rad2Deg;
 	}
 

@@ -10,6 +10,7 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		internal bool started;
+		internal bool awoken;
 
 		// Runs the body at once up to its first yield.
 		public Coroutine StartCoroutine(IEnumerator routine)

@@ -108,14 +108,21 @@ namespace UnityEngine
 		{
 			get { return active_self && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
 		}
-		public void SetActive(bool value) { active_self = value; }
+		// Scripts added while the object was inactive wake when it becomes active.
+		public void SetActive(bool value)
+		{
+			active_self = value;
+			if (value) AwakeAll();
+		}
 		public void SetActiveRecursively(bool value)
 		{
 			active_self = value;
 			foreach (Transform child in transform.children) child.gameObject.SetActiveRecursively(value);
+			if (value) AwakeAll();
 		}
 
 		public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
+		public Component[] GetComponents() { return components.ToArray(); }
 
 		// An engine or NGUI stand-in type that the object lacks is added blank (the art would have
 		// carried it); a project class never is.
@@ -128,13 +135,13 @@ namespace UnityEngine
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
-		// Awake runs at once, as in the engine.
+		// Awake runs at once, as in the engine, or when an inactive object becomes active.
 		public Component AddComponent(Type type)
 		{
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.gameObject = this;
 			components.Add(c);
-			Engine.Send(c, "Awake");
+			if (activeInHierarchy) AwakeAll();
 			return c;
 		}
 
@@ -166,7 +173,7 @@ namespace UnityEngine
 				if (c is Transform) continue;
 				Component cc = (Component)c.Copy();
 				cc.gameObject = copy;
-				if (cc is MonoBehaviour) ((MonoBehaviour)cc).started = false;
+				if (cc is MonoBehaviour) ((MonoBehaviour)cc).started = ((MonoBehaviour)cc).awoken = false;
 				copy.components.Add(cc);
 			}
 			foreach (Transform child in transform.children) child.gameObject.Clone(copy.transform);
@@ -175,7 +182,14 @@ namespace UnityEngine
 
 		internal void AwakeAll()
 		{
-			foreach (Component c in components.ToArray()) Engine.Send(c, "Awake");
+			if (!activeInHierarchy) return;
+			foreach (Component c in components.ToArray())
+			{
+				MonoBehaviour s = c as MonoBehaviour;
+				if (s == null || s.awoken) continue;
+				s.awoken = true;
+				Engine.Send(s, "Awake");
+			}
 			foreach (Transform child in transform.children.ToArray()) child.gameObject.AwakeAll();
 		}
 

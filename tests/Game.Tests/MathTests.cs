@@ -140,12 +140,12 @@ public class MathTests
 	[Fact]
 	public void Speed_length_conversion_and_eases()
 	{
-		// 108 km/h is 30 m/s, 1 m a frame at 30 fps.
-		Near(1, math.CalcSpeed_2_LengthGet(108, 1, 30));
-		Near(2, math.CalcSpeed_2_LengthGet(108, 2, 30));
+		// 108 km/h is 30 m/s: 100 cm a frame at 30 fps, 10 course units.
+		Near(100, math.CalcSpeed_2_LengthGet(108, 1, 30));
+		Near(200, math.CalcSpeed_2_LengthGet(108, 2, 30));
 		Near(108, math.CalcLength_2_SpeedGet(1, 1, 30));
-		Near(77, math.CalcLength_2_SpeedGet(math.CalcSpeed_2_LengthGet(77, 0.5f, 60), 0.5f, 60));
-		Near(1 / 45f * Mathf.Rad2Deg, math.CalcMinimumTurningFrameRadius(108, 45));
+		Near(77, math.CalcLength_2_SpeedGet(math.CalcSpeed_2_LengthGet(77, 0.5f, 60) * 0.1f * 0.1f, 0.5f, 60));
+		Near(10 / 45f * Mathf.Rad2Deg, math.CalcMinimumTurningFrameRadius(108, 45));
 		Near(0, math.CalcSpeedChangeRate(10, 40, 20));
 		Near(0.5f, math.CalcSpeedChangeRate(30, 40, 20));
 		Near(1, math.CalcSpeedChangeRate(90, 40, 20));
