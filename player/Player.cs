@@ -112,7 +112,6 @@ public static class Player
 		int next = 0;
 		while (next < lines.Count && !Application.quitRequested)
 		{
-			Input.keys.Clear();
 			for (; next < lines.Count && Number(lines[next][0]) <= time; next++)
 			{
 				string[] w = lines[next];
@@ -123,12 +122,13 @@ public static class Player
 				case "key": Input.keys.Add((KeyCode)Enum.Parse(typeof(KeyCode), arg)); break;
 				case "tilt": Input.acceleration = new Vector3(Number(arg), 0, 0); break;
 				case "compass": Input.compass.rawVector = new Vector3(Number(arg), 0, 0); break;
-				case "screen": Console.WriteLine(time.ToString("0.00", CultureInfo.InvariantCulture) + " screen: " + ScreenLine()); break;
+				case "screen": Console.WriteLine(w[0] + " screen: " + ScreenLine()); break;
 				case "end": return;
 				default: throw new ArgumentException("unknown input: " + string.Join(" ", w));
 				}
 			}
 			Engine.Frame();
+			Input.keys.Clear();
 			time += Time.deltaTime;
 		}
 		if (Application.quitRequested) Console.WriteLine(time.ToString("0.00", CultureInfo.InvariantCulture) + " quit");
