@@ -80,10 +80,15 @@ public class RuleTests
 		car_at(-253.8f + 14, 10 + 35, -1.1f + 14);
 		Assert.Equal(10, g.score);
 		Assert.False(GameObject.Find("OBJ_POTETO_0").activeSelf);
+		p.Run("0.001 end");
+		Assert.True(GameObject.Find("Obj_Poteto_10(Clone)").activeSelf);
 		car_at(-253.8f, 10, -1.1f);
 		Assert.Equal(10, g.score);
 		car_at(-655.6f, 108, -1109.5f);
 		Assert.Equal(40, g.score);
+		p.Run("0.001 end");
+		Assert.True(GameObject.Find("Obj_Poteto_30(Clone)").activeSelf);
+		Assert.False(GameObject.Find("Obj_Poteto_10(Clone)").activeSelf);
 	}
 
 	// Parts fly off one a slot in order; a request while one runs is dropped; the last part retires
