@@ -1,6 +1,7 @@
 // Stand-in for the engine's built-in components (Unity 4 shapes): cameras, sound, particles, bodies,
 // colliders and meshes hold plain state; nothing is drawn or played.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -51,11 +52,11 @@ namespace UnityEngine
 		public float pitch = 1;
 		public float volume = 1;
 		public bool isPlaying { get; private set; }
-		public AudioClip lastOneShot { get; private set; }
+		public readonly List<AudioClip> oneShots = new List<AudioClip>();
 
 		public void Play() { isPlaying = true; }
 		public void Stop() { isPlaying = false; }
-		public void PlayOneShot(AudioClip c) { lastOneShot = c; }
+		public void PlayOneShot(AudioClip c) { oneShots.Add(c); }
 	}
 
 	public class ParticleSystem : Component
