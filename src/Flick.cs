@@ -131,6 +131,10 @@ public class Flick : MonoBehaviour {
 
 
 			}
+
+			// The flick getters read the first touch's move from the x and y buffers.
+			this.delta_buf_x[0] = this.delta_buf[0].x;
+			this.delta_buf_y[0] = this.delta_buf[0].y;
 			
 		}
 		//ï¿½}ï¿½Eï¿½Xï¿½ï¿½ï¿½[ï¿½h
@@ -139,6 +143,15 @@ public class Flick : MonoBehaviour {
 			//ï¿½}ï¿½Eï¿½Xï¿½ï¿½ï¿½Wï¿½æ“¾
 			mouse_x = Input.mousePosition.x;
 			mouse_y = Input.mousePosition.y;
+
+			// While the button is held, the mouse fills the first slot as the first touch does:
+			// its position and its move since the last frame.
+			if( Input.GetMouseButton(0) ){
+				this.pos_buf_x[0] = mouse_x;
+				this.pos_buf_y[0] = mouse_y;
+				this.delta_buf_x[0] = mouse_x - mouse_x_old;
+				this.delta_buf_y[0] = mouse_y - mouse_y_old;
+			}
 		}
 	}
 	

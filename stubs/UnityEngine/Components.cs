@@ -151,7 +151,7 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		// The nearest hit of the ray on the triangles of the enabled MeshColliders, active in the
+		// The nearest hit of the ray on the front faces of the enabled MeshColliders, active in the
 		// hierarchy, whose object's layer is in the mask.
 		public static bool Raycast(Ray ray, out RaycastHit hit, float distance, int layer_mask)
 		{
@@ -182,14 +182,15 @@ namespace UnityEngine
 			return found;
 		}
 
-		// Moller-Trumbore, both faces.
+		// Moller-Trumbore on the front face only (clockwise seen from the ray), as the engine's
+		// mesh colliders.
 		static bool RayTriangle(Ray ray, Vector3 a, Vector3 b, Vector3 c, out float dist)
 		{
 			dist = 0;
 			Vector3 e1 = b - a, e2 = c - a;
 			Vector3 p = Vector3.Cross(ray.direction, e2);
 			float det = Vector3.Dot(e1, p);
-			if (System.Math.Abs(det) < 1e-8f) return false;
+			if (det < 1e-8f) return false;
 			Vector3 s = ray.origin - a;
 			float u = Vector3.Dot(s, p) / det;
 			if (u < 0 || u > 1) return false;
