@@ -11,7 +11,6 @@ namespace UnityEngine
 		public Rect rect = new Rect(0, 0, 1, 1);
 		public float orthographicSize = 5;
 		public float fieldOfView = 60;
-		public float nearClipPlane = 0.3f;
 		public float farClipPlane = 1000;
 
 		// The first camera active in the hierarchy whose object is tagged MainCamera.

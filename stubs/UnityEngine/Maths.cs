@@ -8,7 +8,6 @@ namespace UnityEngine
 	{
 		public float x, y;
 		public Vector2(float x, float y) { this.x = x; this.y = y; }
-		public override string ToString() { return "(" + x + ", " + y + ")"; }
 	}
 
 	public struct Vector3
@@ -86,19 +85,13 @@ namespace UnityEngine
 			Vector3 t = Vector3.Cross(u, v) * 2;
 			return v + t * q.w + Vector3.Cross(u, t);
 		}
-		// Rotation whose z axis looks along forward, with y as near to up as it can be.
-		public static Quaternion LookRotation(Vector3 forward, Vector3 up)
+		// Rotation whose z axis looks along forward, with no roll against the world's up.
+		public static Quaternion LookRotation(Vector3 forward)
 		{
 			Vector3 f = Vector3.Normalize(forward);
 			if (f.magnitude == 0) return identity;
-			Vector3 r = Vector3.Normalize(Vector3.Cross(up, f));
-			if (r.magnitude == 0) r = new Vector3(1, 0, 0);
-			Vector3 u = Vector3.Cross(f, r);
-			Matrix4x4 m = Matrix4x4.identity;
-			m.m00 = r.x; m.m10 = r.y; m.m20 = r.z;
-			m.m01 = u.x; m.m11 = u.y; m.m21 = u.z;
-			m.m02 = f.x; m.m12 = f.y; m.m22 = f.z;
-			return m.rotation;
+			float pitch = -(float)System.Math.Asin(Mathf.Clamp(f.y, -1, 1)) * Mathf.Rad2Deg;
+			return Euler(pitch, (float)System.Math.Atan2(f.x, f.z) * Mathf.Rad2Deg, 0);
 		}
 		// Angles in 0..360, read back in the same z, x, y order that Euler builds.
 		public Vector3 eulerAngles
@@ -164,37 +157,6 @@ namespace UnityEngine
 				}
 			}
 		}
-		// The rotation of the upper 3x3 part (its columns are the rotated axes).
-		public Quaternion rotation
-		{
-			get
-			{
-				float t = m00 + m11 + m22;
-				Quaternion q;
-				if (t > 0)
-				{
-					float s = (float)System.Math.Sqrt(t + 1) * 2;
-					q = new Quaternion((m21 - m12) / s, (m02 - m20) / s, (m10 - m01) / s, 0.25f * s);
-				}
-				else if (m00 > m11 && m00 > m22)
-				{
-					float s = (float)System.Math.Sqrt(1 + m00 - m11 - m22) * 2;
-					q = new Quaternion(0.25f * s, (m01 + m10) / s, (m02 + m20) / s, (m21 - m12) / s);
-				}
-				else if (m11 > m22)
-				{
-					float s = (float)System.Math.Sqrt(1 + m11 - m00 - m22) * 2;
-					q = new Quaternion((m01 + m10) / s, 0.25f * s, (m12 + m21) / s, (m02 - m20) / s);
-				}
-				else
-				{
-					float s = (float)System.Math.Sqrt(1 + m22 - m00 - m11) * 2;
-					q = new Quaternion((m02 + m20) / s, (m12 + m21) / s, 0.25f * s, (m10 - m01) / s);
-				}
-				float n = (float)System.Math.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
-				return n > 0 ? new Quaternion(q.x / n, q.y / n, q.z / n, q.w / n) : Quaternion.identity;
-			}
-		}
 	}
 
 	public static class Mathf
@@ -222,7 +184,6 @@ namespace UnityEngine
 		public static bool operator !=(Rect a, Rect b) { return !(a == b); }
 		public override bool Equals(object o) { return o is Rect && this == (Rect)o; }
 		public override int GetHashCode() { return x.GetHashCode() ^ y.GetHashCode() ^ width.GetHashCode() ^ height.GetHashCode(); }
-		public override string ToString() { return "(x:" + x + ", y:" + y + ", width:" + width + ", height:" + height + ")"; }
 	}
 
 	public struct Ray

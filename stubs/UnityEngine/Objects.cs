@@ -59,7 +59,6 @@ namespace UnityEngine
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
 		public override bool Equals(object o) { return this == (o as Object); }
 		public override int GetHashCode() { return base.GetHashCode(); }
-		public override string ToString() { return name; }
 	}
 
 	public class Component : Object
@@ -263,7 +262,7 @@ namespace UnityEngine
 			return new Vector3(s.x != 0 ? v.x / s.x : 0, s.y != 0 ? v.y / s.y : 0, s.z != 0 ? v.z / s.z : 0);
 		}
 		public void Rotate(float x, float y, float z) { localRotation = localRotation * Quaternion.Euler(x, y, z); }
-		public void LookAt(Vector3 target) { rotation = Quaternion.LookRotation(target - position, Vector3.up); }
+		public void LookAt(Vector3 target) { rotation = Quaternion.LookRotation(target - position); }
 
 		// A path of child names; a leading "/" starts at the roots. A name that is not there is
 		// made blank there.
