@@ -164,10 +164,12 @@ public class Math : MonoBehaviour
 		b_out = near_b + (a - near_b) * rate;
 	}
 
-	// p turned about center around the y axis by deg, as the engine turns (+z toward +x).
+	// p turned about center around the y axis by deg - 90, as the engine turns (+z toward +x):
+	// the callers count 90 as no turn (the chase camera turns its backward vector by 90 less the
+	// slide, and the car's heading rot faces the engine's yaw rot + 90).
 	public void CalcRot360(Vector3 center, Vector3 p, float deg, out Vector3 r){
-		float s = (float)System.Math.Sin(deg * Mathf.Deg2Rad);
-		float c = (float)System.Math.Cos(deg * Mathf.Deg2Rad);
+		float s = (float)System.Math.Sin((deg - 90.0f) * Mathf.Deg2Rad);
+		float c = (float)System.Math.Cos((deg - 90.0f) * Mathf.Deg2Rad);
 		float x = p.x - center.x;
 		float z = p.z - center.z;
 		r.x = center.x + x * c + z * s;

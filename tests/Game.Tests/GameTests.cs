@@ -63,12 +63,13 @@ public class GameTests
 	{
 		Play p = new Play();
 		p.StartRace();
-		string o = p.Run("0.1 tilt -0.2", "6.5 tilt 0", "9 screen", "57 screen", "57 end");
+		// Straight on, with no tilt, down the course from the start: fries 0 to 2.
+		string o = p.Run("9 screen", "57 screen", "57 end");
 		string race = Play.Line(o, "9");
-		Assert.Contains("SpriteScoreSuji_xx0x[num1] SpriteScoreSuji_x0xx[num0]", race);
+		Assert.Contains("SpriteScoreSuji_xx0x[num3] SpriteScoreSuji_x0xx[num0]", race);
 		Assert.Contains("SpriteTimeSuji_0x[num4]", race);
 		Assert.Contains("SpriteSpeedSuji_x0x[", race);
-		Assert.Equal(10, p.game.score);
+		Assert.Equal(30, p.game.score);
 		Assert.Contains("SpriteGameOver[] SpriteTimeSuji_x0[num0] SpriteTimeSuji_0x[num0]", Play.Line(o, "57"));
 		Assert.False(PartOff(part_first));
 		p.Run("3 end");
@@ -80,7 +81,12 @@ public class GameTests
 	{
 		Play p = new Play();
 		p.StartRace();
-		p.Run("0.1 tilt -0.2", "12 end");
+		// Down the course (-x), turning left (-z), and round into the box at x > 292.
+		p.Run("0.1 tilt -0.2", "4 end");
+		Assert.InRange(p.CarPos().x, -300, 0);
+		Assert.InRange(p.CarPos().z, -300, -100);
+		Assert.False(PartOff(part_first));
+		p.Run("8 end");
 		Assert.True(PartOff(part_first) && PartOff(part_last));
 		Assert.Contains("SpriteGameOver[]", p.Run("2 screen", "2 end"));
 	}

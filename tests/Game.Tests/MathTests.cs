@@ -58,8 +58,11 @@ public class MathTests
 		Near(0, a);
 		Near(-5, b);
 		Vector3 r;
+		// 90 is no turn; stage 1's heading (rot -180, moved by rot - 180) sends a +z move to -x.
 		math.CalcRot360(new Vector3(1, 7, 1), new Vector3(1, 3, 2), 90, out r);
-		Near(new Vector3(2, 3, 1), r);
+		Near(new Vector3(1, 3, 2), r);
+		math.CalcRot360(Vector3.zero, new Vector3(0, 0, 5), -180 - 180, out r);
+		Near(new Vector3(-5, 0, 0), r);
 		Near(90, math.CalcAngleVector(new Vector3(5, 0, 0), new Vector3(0, 0, 0), new Vector3(0, 0, -3)));
 		Near(135, math.CalcAngleVector2(new Vector3(1, 0, 0), new Vector3(-1, 0, 1)));
 		Near(1, math.CalcAngleVectorRate(new Vector3(0, 0, 2), new Vector3(0, 0, -1)));
