@@ -328,9 +328,10 @@ public class Math : MonoBehaviour
 		g = front + (rear - front) * rate;
 	}
 
-	// How far that point moves for a change of rate_delta.
+	// How far that point moves for a change of rate_delta: a length, never negative (the caller
+	// sets the sign by which way the rate went).
 	public float CalcRigidOnlineCenterGravityLength(Vector3 n0, Vector3 n1, Vector3 n2, Vector3 n3, float rate_delta){
-		return rate_delta * CalcLength3d((n0 + n1) * 0.5f, (n2 + n3) * 0.5f);
+		return Mathf.Abs(rate_delta) * CalcLength3d((n0 + n1) * 0.5f, (n2 + n3) * 0.5f);
 	}
 
 	// Sets a and b rest_length apart on x/z about their middle. a and b are the caller's copies.
@@ -348,20 +349,22 @@ public class Math : MonoBehaviour
 		b.z -= dz;
 	}
 
-	// Moves node by rate of the way toward length from anchor, along their line.
+	// Moves node toward length from anchor, along their line. rate is the softness: 1 puts the
+	// node there at once, and rate r covers 1/r of the way.
 	public void CalcNodeEqualizationSoft(Vector3 node, Vector3 anchor, float length, float rate, out Vector3 node_out, out Vector3 anchor_out){
 		Vector3 target = anchor + CalcLineDirection(anchor, node) * length;
-		node_out = node + (target - node) * rate;
+		node_out = node + (target - node) / rate;
 		anchor_out = anchor;
 	}
 
-	// Gravity (scale down the y axis) split along the body's front and side axes: each dot is the
-	// slope along that axis (positive when it points downhill, 0 on the flat), each slide the pull
-	// along it, and front_length the length of the front pull.
-	public void CalcSlopeSlideVector(Vector3 pos, Vector3 front, Vector3 side, float scale, out float front_dot, out float side_dot, out Vector3 front_slide, out Vector3 side_slide, out float front_length){
+	// Gravity (scale down the y axis) split along the body's front axis and its side axis, the
+	// one square to the front and up axes: each dot is the slope along that axis (positive when
+	// it points downhill, 0 on the flat), each slide the pull along it, and front_length the
+	// length of the front pull.
+	public void CalcSlopeSlideVector(Vector3 pos, Vector3 front, Vector3 up, float scale, out float front_dot, out float side_dot, out Vector3 front_slide, out Vector3 side_slide, out float front_length){
 		Vector3 g = new Vector3(0.0f, -scale, 0.0f);
 		Vector3 f = Vector3.Normalize(front);
-		Vector3 s = Vector3.Normalize(side);
+		Vector3 s = Vector3.Normalize(Vector3.Cross(up, front));
 		front_dot = Vector3.Dot(f, g);
 		side_dot = Vector3.Dot(s, g);
 		front_slide = f * front_dot;

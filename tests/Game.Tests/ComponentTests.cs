@@ -194,6 +194,22 @@ public class ComponentTests
 		Assert.False(hit.EzHitWallAndCarPushBack(0, new Vector3(5, 1, 2), new Vector3(10.5f, 1, 2), out push, out nml));
 	}
 
+	// Ground banked 25 degrees about x, falling toward +z: the car, run straight along -x, slides
+	// down the bank.
+	[Fact]
+	public void Car_slides_down_a_banked_slope()
+	{
+		Play p = new Play();
+		GameObject bank = Plate("Bank", 9, 3000);
+		bank.transform.position = new Vector3(200, 0, 10);
+		bank.transform.rotation = Quaternion.Euler(25, 0, 0);
+		p.StartRace();
+		p.Run("2 end");
+		Assert.InRange(p.game.h_car_race[0].shassi_info.slope_side_inertia.z, 0.1f, 1);
+		Assert.InRange(p.CarPos().z, 50, 200);
+		Assert.InRange(p.CarPos().y, -100, -10);
+	}
+
 	[Fact]
 	public void Paused_car_keeps_its_state_through_the_move_passes()
 	{

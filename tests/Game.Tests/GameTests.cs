@@ -64,13 +64,17 @@ public class GameTests
 		Play p = new Play();
 		p.StartRace();
 		// Straight on, with no tilt, down the course from the start: fries 0 to 2.
-		string o = p.Run("9 screen", "57 screen", "57 end");
-		string race = Play.Line(o, "9");
+		string race = Play.Line(p.Run("9 screen", "9 end"), "9");
 		Assert.Contains("SpriteScoreSuji_xx0x[num3] SpriteScoreSuji_x0xx[num0]", race);
 		Assert.Contains("SpriteTimeSuji_0x[num4]", race);
 		Assert.Contains("SpriteSpeedSuji_x0x[", race);
 		Assert.Equal(30, p.game.score);
-		Assert.Contains("SpriteGameOver[] SpriteTimeSuji_x0[num0] SpriteTimeSuji_0x[num0]", Play.Line(o, "57"));
+		// The body stays whole, its front (column 2) along -x and its up (column 1) up.
+		GameModeGame.H_BODY_INFO body = p.game.h_car_race[0].body_info;
+		foreach (Vector3 node in body.node_now) Assert.False(float.IsNaN(node.x + node.y + node.z));
+		Assert.InRange(body.m[0, 2], -1.001f, -0.99f);
+		Assert.InRange(body.m[1, 1], 0.99f, 1.001f);
+		Assert.Contains("SpriteGameOver[] SpriteTimeSuji_x0[num0] SpriteTimeSuji_0x[num0]", Play.Line(p.Run("48 screen", "48 end"), "48"));
 		Assert.False(PartOff(part_first));
 		p.Run("3 end");
 		Assert.Equal((int)Main.GAME_MODE.RANKING, p.mode);
@@ -132,7 +136,7 @@ public class GameTests
 		Vector3 pos = p.CarPos();
 		Assert.InRange(pos.x, -15, 15);
 		Assert.InRange(pos.z, -115, -85);
-		Assert.Equal(23.8f, pos.y, 3);
+		Assert.Equal(27.32f, pos.y, 3);
 	}
 
 	[Fact]

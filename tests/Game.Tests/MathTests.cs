@@ -124,15 +124,22 @@ public class MathTests
 		Near(new Vector3(0, 0, 4), c);
 		math.CalcRigidOnlineCenterGravity(fl, fr, rl, rr, 0.25f, out c);
 		Near(new Vector3(0, 0.5f, 2), c);
+		// A rising and a falling rate move the pivot by the same length; the caller sets the way.
 		Near(0.1f * (float)System.Math.Sqrt(68), math.CalcRigidOnlineCenterGravityLength(fl, fr, rl, rr, 0.1f));
+		Near(0.1f * (float)System.Math.Sqrt(68), math.CalcRigidOnlineCenterGravityLength(fl, fr, rl, rr, -0.1f));
+		// Softness 2 covers half the way to 6 from the anchor.
 		Vector3 node, anchor;
-		math.CalcNodeEqualizationSoft(new Vector3(0, 10, 0), new Vector3(0, 0, 0), 6, 0.5f, out node, out anchor);
+		math.CalcNodeEqualizationSoft(new Vector3(0, 10, 0), new Vector3(0, 0, 0), 6, 2, out node, out anchor);
 		Near(new Vector3(0, 8, 0), node);
 		Near(Vector3.zero, anchor);
+		// Front and up axes: flat, then a hill straight ahead, where the side stays flat.
 		float fwd_dot, side_dot, fwd_len;
 		Vector3 fwd_slide, side_slide;
+		math.CalcSlopeSlideVector(c, new Vector3(-1, 0, 0), new Vector3(0, 1, 0), 1, out fwd_dot, out side_dot, out fwd_slide, out side_slide, out fwd_len);
+		Near(0, fwd_dot);
+		Near(0, side_dot);
 		Vector3 downhill = new Vector3(0, -0.6f, 0.8f);
-		math.CalcSlopeSlideVector(c, downhill, new Vector3(1, 0, 0), 1, out fwd_dot, out side_dot, out fwd_slide, out side_slide, out fwd_len);
+		math.CalcSlopeSlideVector(c, downhill, new Vector3(0, 0.8f, 0.6f), 1, out fwd_dot, out side_dot, out fwd_slide, out side_slide, out fwd_len);
 		Near(0.6f, fwd_dot);
 		Near(0, side_dot);
 		Near(downhill * 0.6f, fwd_slide);
