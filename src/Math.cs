@@ -168,8 +168,9 @@ public class Math : MonoBehaviour
 	// the callers count 90 as no turn (the chase camera turns its backward vector by 90 less the
 	// slide, and the car's heading rot faces the engine's yaw rot + 90).
 	public void CalcRot360(Vector3 center, Vector3 p, float deg, out Vector3 r){
-		float s = (float)System.Math.Sin((deg - 90.0f) * Mathf.Deg2Rad);
-		float c = (float)System.Math.Cos((deg - 90.0f) * Mathf.Deg2Rad);
+		float rad = (deg - 90.0f) * Mathf.Deg2Rad;
+		float s = (float)System.Math.Sin(rad);
+		float c = (float)System.Math.Cos(rad);
 		float x = p.x - center.x;
 		float z = p.z - center.z;
 		r.x = center.x + x * c + z * s;
