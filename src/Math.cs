@@ -222,8 +222,8 @@ public class Math : MonoBehaviour
 		return CalcVectorLength2d(v.x, v.z);
 	}
 
-	// Cuts v to max in length. v is the caller's copy.
-	public void CalcVectorLimit(Vector3 v, float max){
+	// Cuts the caller's v to max in length.
+	public void CalcVectorLimit(ref Vector3 v, float max){
 		if(v.magnitude > max){
 			v = Vector3.Normalize(v) * max;
 		}
@@ -335,8 +335,8 @@ public class Math : MonoBehaviour
 		return Mathf.Abs(rate_delta) * CalcLength3d((n0 + n1) * 0.5f, (n2 + n3) * 0.5f);
 	}
 
-	// Sets a and b rest_length apart on x/z about their middle. a and b are the caller's copies.
-	public void CalcNodeEqualization_2_2d(Vector3 a, Vector3 b, float rest_length){
+	// Sets the caller's a and b rest_length apart on x/z about their middle.
+	public void CalcNodeEqualization_2_2d(ref Vector3 a, ref Vector3 b, float rest_length){
 		float len = CalcLength2d(a, b);
 		if(len == 0.0f){
 			return;

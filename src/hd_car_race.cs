@@ -840,7 +840,7 @@ public void	H_Car_Race_Inertia_Movement_Set(int ctrl_id, Vector3 v){
 	// The limit is set to 3.0 on every call. H_Car_Race_Inertia_Accumulation_Local_Slip_Power_Calc
 	// divides by it.
 	script_game.h_car_race[ctrl_id].shassi_info.inertia_accumulation_movement_max = 3.0f;
-	script_math.CalcVectorLimit(script_game.h_car_race[ctrl_id].shassi_info.inertia_movement_v, script_game.h_car_race[ctrl_id].shassi_info.inertia_accumulation_movement_max);
+	script_math.CalcVectorLimit(ref script_game.h_car_race[ctrl_id].shassi_info.inertia_movement_v, script_game.h_car_race[ctrl_id].shassi_info.inertia_accumulation_movement_max);
 }
 // ----------------------------------------------
 //		慣性を計算する
@@ -969,12 +969,12 @@ public void	H_Car_Race_Shassi_Rigid_Normal(int ctrl_id){
 int i;
 	
 	for( i=0;i<3;i++ ){
-	 script_math.CalcNodeEqualization_2_2d( script_game.h_car_race[ctrl_id].shassi_info.node_now[0], script_game.h_car_race[ctrl_id].shassi_info.node_now[1], script_game.h_car_race[ctrl_id].shassi_info.default_length[0] ); 
-	 script_math.CalcNodeEqualization_2_2d( script_game.h_car_race[ctrl_id].shassi_info.node_now[2], script_game.h_car_race[ctrl_id].shassi_info.node_now[3], script_game.h_car_race[ctrl_id].shassi_info.default_length[0] );
-	 script_math.CalcNodeEqualization_2_2d( script_game.h_car_race[ctrl_id].shassi_info.node_now[0], script_game.h_car_race[ctrl_id].shassi_info.node_now[2], script_game.h_car_race[ctrl_id].shassi_info.default_length[1] ); 
-	 script_math.CalcNodeEqualization_2_2d( script_game.h_car_race[ctrl_id].shassi_info.node_now[1], script_game.h_car_race[ctrl_id].shassi_info.node_now[3], script_game.h_car_race[ctrl_id].shassi_info.default_length[1] ); 
-	 script_math.CalcNodeEqualization_2_2d( script_game.h_car_race[ctrl_id].shassi_info.node_now[0], script_game.h_car_race[ctrl_id].shassi_info.node_now[3], script_game.h_car_race[ctrl_id].shassi_info.default_length[2] );
-	 script_math.CalcNodeEqualization_2_2d( script_game.h_car_race[ctrl_id].shassi_info.node_now[1], script_game.h_car_race[ctrl_id].shassi_info.node_now[2], script_game.h_car_race[ctrl_id].shassi_info.default_length[2] );
+	 script_math.CalcNodeEqualization_2_2d( ref script_game.h_car_race[ctrl_id].shassi_info.node_now[0], ref script_game.h_car_race[ctrl_id].shassi_info.node_now[1], script_game.h_car_race[ctrl_id].shassi_info.default_length[0] ); 
+	 script_math.CalcNodeEqualization_2_2d( ref script_game.h_car_race[ctrl_id].shassi_info.node_now[2], ref script_game.h_car_race[ctrl_id].shassi_info.node_now[3], script_game.h_car_race[ctrl_id].shassi_info.default_length[0] );
+	 script_math.CalcNodeEqualization_2_2d( ref script_game.h_car_race[ctrl_id].shassi_info.node_now[0], ref script_game.h_car_race[ctrl_id].shassi_info.node_now[2], script_game.h_car_race[ctrl_id].shassi_info.default_length[1] ); 
+	 script_math.CalcNodeEqualization_2_2d( ref script_game.h_car_race[ctrl_id].shassi_info.node_now[1], ref script_game.h_car_race[ctrl_id].shassi_info.node_now[3], script_game.h_car_race[ctrl_id].shassi_info.default_length[1] ); 
+	 script_math.CalcNodeEqualization_2_2d( ref script_game.h_car_race[ctrl_id].shassi_info.node_now[0], ref script_game.h_car_race[ctrl_id].shassi_info.node_now[3], script_game.h_car_race[ctrl_id].shassi_info.default_length[2] );
+	 script_math.CalcNodeEqualization_2_2d( ref script_game.h_car_race[ctrl_id].shassi_info.node_now[1], ref script_game.h_car_race[ctrl_id].shassi_info.node_now[2], script_game.h_car_race[ctrl_id].shassi_info.default_length[2] );
 	}
 }
 // ----------------------------------------------

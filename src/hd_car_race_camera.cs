@@ -409,7 +409,7 @@ public class hd_car_race_camera : MonoBehaviour
 		// カメラの横向き用
 		Vector3 calc_new;
 		// ベクトル差を計算
-		script_math.CalcRot360(no_reverse, revers, 90.0f - (script_game.h_car_race[ctrl_id].shassi_info.rot - script_game.h_car_race[ctrl_id].shassi_info.rot_answer), out calc_new);
+		script_math.CalcRot360(no_reverse, revers, calc_new_rot - (script_game.h_car_race[ctrl_id].shassi_info.rot - script_game.h_car_race[ctrl_id].shassi_info.rot_answer), out calc_new);
 
 
 		//---------------------------------------------------------------------------

@@ -223,16 +223,16 @@ public class hd_car_race_car_hit : MonoBehaviour
 		for (j = 0; j < H_Cars_Hit_Manager_Regist_Max_Get(); j++)
 		{
 			// 相手ＩＤのリセット.
-			h_cars_hit_manager.regist_enemy_id[j] = -1;
+			h_cars_hit_manager.regist_enemy_id[h_cars_hit_manager.regist_sort[j]] = -1;
 		}
 
 		// 噛ませたコントロールの当たり判定.
 		for (k = 0; k < H_Cars_Hit_Manager_Regist_Max_Get(); k++)
 		{
-			// Counts up once per outer pass and stops at 1000.
-			if (h_cars_hit_manager.hit_count[k] < 1000)
+			// Counts up once per outer pass and stops at 1000, by car id as the reset below.
+			if (h_cars_hit_manager.hit_count[h_cars_hit_manager.regist_sort[k]] < 1000)
 			{
-				h_cars_hit_manager.hit_count[k]++;
+				h_cars_hit_manager.hit_count[h_cars_hit_manager.regist_sort[k]]++;
 			}
 
 			// Every ordered pair is visited, so each pair of cars is tested twice, once from each
@@ -351,8 +351,7 @@ public class hd_car_race_car_hit : MonoBehaviour
 								bound_vec.z = bound_vec.z * 1.04f;
 
 								script_hd_ez_car_engine.EzCarEngineInertiaMovementSet(regist_id, bound_vec);
-								// The count is reset by car id, while the count-up step above
-								// indexes by sort position.
+								// The count is reset by car id.
 								h_cars_hit_manager.hit_count[regist_id] = 0;
 								script_hd_ez_car_engine.EzCarEngineInertiaMovementSet(regist_sort, hit_pos);
 								h_cars_hit_manager.hit_count[regist_sort] = 0;

@@ -120,4 +120,59 @@ public class RuleTests
 		Assert.True(GameObject.Find("obj_smoke").transform.Find("ef_smork").GetComponent<ParticleSystem>().IsAlive());
 		Assert.Contains("SpriteGameOver[]", p.Run("0 screen", "0 end"));
 	}
+
+	// The chase camera swings aside as the steering eases in.
+	[Fact]
+	public void Race_camera_swings_with_the_steering()
+	{
+		Play p = new Play();
+		p.StartRace();
+		p.Run("3 end");
+		hd_car_race_camera cam = p.Script<hd_car_race_camera>();
+		cam.H_Car_Race_Camera_Calc(0);
+		Vector3 straight = cam.h_camera_info[0].v;
+		p.game.h_car_race[0].engine_info.io_steer_rate = 1;
+		for (int i = 0; i < 30; i++) cam.H_Car_Race_Camera_Calc(0);
+		Assert.InRange(p.Script<Math>().CalcLength2d(straight, cam.h_camera_info[0].v), 1, 5);
+	}
+
+	// A push moves the chassis back into shape, and each push adds to the car's sideways
+	// inertia, which stays within 3 however often it comes.
+	[Fact]
+	public void Pushes_keep_the_chassis_rigid_and_add_to_the_inertia_up_to_3()
+	{
+		Play p = new Play();
+		p.StartRace();
+		hd_ez_car_engine engine = p.Script<hd_ez_car_engine>();
+		Math math = p.Script<Math>();
+		Vector3[] nodes = p.game.h_car_race[0].shassi_info.node_now;
+		nodes[1] += new Vector3(2, 0, 1);
+		engine.EzCarEngineAiTergetTransAddSet(0, new Vector3(1, 0, 0));
+		Assert.Equal(15.2f, math.CalcLength2d(nodes[0], nodes[1]), 2);
+		Assert.Equal(18.66f, math.CalcLength2d(nodes[1], nodes[3]), 2);
+		engine.EzCarEngineInertiaMovementSet(0, new Vector3(1.2f, 5, 1.6f));
+		Assert.Equal(new Vector3(1.2f, 0, 1.6f), p.game.h_car_race[0].shassi_info.inertia_movement_v);
+		engine.EzCarEngineInertiaMovementSet(0, new Vector3(1.2f, 0, 1.6f));
+		Assert.Equal(3, p.game.h_car_race[0].shassi_info.inertia_movement_v.magnitude, 3);
+	}
+
+	// Cars 0 and 2 (no car 1) overlap, then part: each one's count since its hit runs under its id.
+	[Fact]
+	public void Car_hits_are_counted_under_each_car_id()
+	{
+		Play p = new Play();
+		p.StartRace();
+		hd_car_race_car_hit hit = p.Script<hd_car_race_car_hit>();
+		GameModeGame.H_CAR_RACE[] cars = p.game.h_car_race;
+		hit.H_Cars_Hit_Manager_Id_Set(2, 0);
+		cars[2].body_info.m = cars[0].body_info.m;
+		for (int i = 0; i < 8; i++) cars[2].shassi_info.node_hit_car_now[i] = cars[0].shassi_info.node_hit_car_now[i] + new Vector3(2, 0, 0);
+		hit.H_Cars_Hit_Manager();
+		Assert.Equal(0, hit.H_Cars_Hit_Manager_Hit_Count_Get(0));
+		int count = hit.H_Cars_Hit_Manager_Hit_Count_Get(2);
+		hit.H_Cars_Hit_Manager();
+		Assert.Equal(1, hit.H_Cars_Hit_Manager_Hit_Count_Get(0));
+		Assert.Equal(count + 1, hit.H_Cars_Hit_Manager_Hit_Count_Get(2));
+		Assert.Equal(1000, hit.H_Cars_Hit_Manager_Hit_Count_Get(1));
+	}
 }
