@@ -123,9 +123,8 @@ public class GameModeGame_Dbg : MonoBehaviour {
 
         for (int i = 0; i < (int)DBG_CIRCLE.DIV; ++i)
         {
-            // Integer division: 360 / 16 = 22 degrees, so the 16 points span 330 degrees, not a
-            // full turn.
-            script_math.CalcRot360(vc, tmp, 360 / (int)DBG_CIRCLE.DIV * i, out tmp_p[i]);
+            // 360 / 16 = 22.5 degrees apart, so the 16 points go once round.
+            script_math.CalcRot360(vc, tmp, 360f / (int)DBG_CIRCLE.DIV * i, out tmp_p[i]);
         }
         for (int i = 0; i < (int)DBG_CIRCLE.DIV - 1; ++i)
         {

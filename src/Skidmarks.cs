@@ -56,11 +56,11 @@ public class Skidmarks : MonoBehaviour {
 			curr.posr = curr.pos - side * markWidth * 0.5f;
 			curr.tangent = new Vector4(side.x,side.y,side.z,1.0f);
 			// The first mark of a strip has no direction of its own, so it takes this mark's
-			// tangent and edges.
+			// tangent, and its edges lie along it about its own position.
 			if (last.lastIndex == -1) {
 				last.tangent = curr.tangent;
-				last.posl = curr.pos + side * markWidth * 0.5f;
-				last.posr = curr.pos - side * markWidth * 0.5f;
+				last.posl = last.pos + side * markWidth * 0.5f;
+				last.posr = last.pos - side * markWidth * 0.5f;
 			}
 		}
 		numMarks++;

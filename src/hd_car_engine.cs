@@ -13,6 +13,8 @@ public class hd_car_engine : MonoBehaviour {
 
 	private const float H_CAR_ENGINE_RPM_ADD_ACCEL = (0.05f);
 	private const float H_CAR_ENGINE_RPM_ADD_BRAKE = (0.04f);
+	// The red-zone shake index runs on from call to call, through entries 0 to 5.
+	private int tmp_red_zone_cur = 0;
 
 	//----------------------------------------
 	// Init.
@@ -190,9 +192,6 @@ public class hd_car_engine : MonoBehaviour {
 		
 		// 3
 		float[] tmp_red_zone_add = new float[ 8 ];
-		// The shake index is reset to 0 on every call, so only the +0.09 entry is ever added; the
-		// wrap at 5 never takes effect across frames.
-		int tmp_red_zone_cur = 0;
 		tmp_red_zone_add[ 0 ] = 0.09f;
 		tmp_red_zone_add[ 1 ] = -0.09f;
 		tmp_red_zone_add[ 2 ] = 0.18f;
@@ -427,7 +426,8 @@ public class hd_car_engine : MonoBehaviour {
 		// 1
 		script_game.h_car_race[ ctrl_id ].shassi_info.speed_length -= 
 			( tmp_now_speed_len - script_game.h_car_race[ ctrl_id ].shassi_info.speed_length ) * 
-				( script_game.h_car_race[ ctrl_id ].control_info.speed_arrival_time_rate * script_game.h_car_race[ ctrl_id ].engine_info.io_accel_rate ) * tmp_torque;
+				( script_game.h_car_race[ ctrl_id ].control_info.speed_arrival_time_rate * script_game.h_car_race[ ctrl_id ].engine_info.io_accel_rate ) * tmp_torque
+					* script_game.rarePalFrameRateGet();
 		if( script_game.h_car_race[ ctrl_id ].shassi_info.speed_length < -1.5f * script_game.rarePalFrameRateGet() ){
 			script_game.h_car_race[ ctrl_id ].shassi_info.speed_length = -1.5f * script_game.rarePalFrameRateGet();
 		}

@@ -374,9 +374,9 @@ public class hd_car_race_suspension : MonoBehaviour
 		script_game.h_car_race[ctrl_id].body_info.node_now[1].y	-= script_game.h_car_race[ctrl_id].body_info.suspension_accel_shake;
 		script_game.h_car_race[ctrl_id].body_info.node_now[2].y	+= script_game.h_car_race[ctrl_id].body_info.suspension_accel_shake;
 		script_game.h_car_race[ctrl_id].body_info.node_now[3].y	+= script_game.h_car_race[ctrl_id].body_info.suspension_accel_shake;
-		if(script_game.h_car_race[ctrl_id].body_info.suspension_shake_flg == 2){
-			script_game.h_car_race[ctrl_id].body_info.node_now[2].y	-= script_game.h_car_race[ctrl_id].body_info.suspension_shake_y;
-			script_game.h_car_race[ctrl_id].body_info.node_now[3].y	-= script_game.h_car_race[ctrl_id].body_info.suspension_shake_y;
+		if(script_game.h_car_race[ctrl_id].car_type == 0){
+			script_game.h_car_race[ctrl_id].body_info.node_now[2].y	-= script_game.h_car_race[ctrl_id].body_info.suspension_shake_y * script_hd_ez_car_engine.H_MY_CAR_SUSPENSION_SHAKE_Y_RATE;
+			script_game.h_car_race[ctrl_id].body_info.node_now[3].y	-= script_game.h_car_race[ctrl_id].body_info.suspension_shake_y * script_hd_ez_car_engine.H_MY_CAR_SUSPENSION_SHAKE_Y_RATE;
 		}
 	}
 
