@@ -562,13 +562,12 @@ public class GameModeGame : MonoBehaviour
         return 1.0f / Time.deltaTime;
     }
 
-    public float rarePalFrameRateGet()
+    public float FpsRateGet()
     {
         return 1.0f;
     }
 
-    private float aaaa;
-    private float hhhh;
+    private float test_rot_offset;
 
     public H_CAR_RACE[] h_car_race = new H_CAR_RACE[(int)H_CAR_RACE_CTRL.MAX];
     public H_SAMPLE_GAME_CAMERA[] camera = new H_SAMPLE_GAME_CAMERA[(int)H_CAR_RACE_CTRL.MAX];
@@ -712,9 +711,7 @@ public class GameModeGame : MonoBehaviour
 
     public IEnumerator Calc()
     {
-        int aaa = 0,bbb=0,ccc=0,ddd=0;
-        int sss;
-        sss = 0;
+        int skid_mark_0 = 0, skid_mark_1 = 0, skid_mark_2 = 0, skid_mark_3 = 0;
 
         score = 0;
 
@@ -816,7 +813,7 @@ public class GameModeGame : MonoBehaviour
 
         // Offset so that the Test marker's yaw follows the car's rot, measured relative to the
         // dive camera's starting yaw.
-        hhhh = -DiveCamera.transform.localEulerAngles.y + 90;
+        test_rot_offset = -DiveCamera.transform.localEulerAngles.y + 90;
 
         obj_poteto_10.SetActiveRecursively(false);
         obj_poteto_30.SetActiveRecursively(false);
@@ -972,19 +969,19 @@ public class GameModeGame : MonoBehaviour
                 pos.z = h_car_race[0].shassi_info.node_now[0].z;
                 // AddSkidMark returns a handle that has to be passed back on the next call. There
                 // is one variable per tyre, so each tyre keeps its own mark strip continuous.
-                aaa=script_eff_skid_mark.AddSkidMark(pos, normal, tmp_local_drift_rate, aaa);
+                skid_mark_0 = script_eff_skid_mark.AddSkidMark(pos, normal, tmp_local_drift_rate, skid_mark_0);
                 pos.x = h_car_race[0].shassi_info.node_now[1].x;
                 pos.y = h_car_race[0].shassi_info.node_now[1].y;
                 pos.z = h_car_race[0].shassi_info.node_now[1].z;
-                bbb=script_eff_skid_mark.AddSkidMark(pos, normal, tmp_local_drift_rate, bbb);
+                skid_mark_1 = script_eff_skid_mark.AddSkidMark(pos, normal, tmp_local_drift_rate, skid_mark_1);
                 pos.x = h_car_race[0].shassi_info.node_now[2].x;
                 pos.y = h_car_race[0].shassi_info.node_now[2].y;
                 pos.z = h_car_race[0].shassi_info.node_now[2].z;
-                ccc=script_eff_skid_mark.AddSkidMark(pos, normal, tmp_local_drift_rate, ccc);
+                skid_mark_2 = script_eff_skid_mark.AddSkidMark(pos, normal, tmp_local_drift_rate, skid_mark_2);
                 pos.x = h_car_race[0].shassi_info.node_now[3].x;
                 pos.y = h_car_race[0].shassi_info.node_now[3].y;
                 pos.z = h_car_race[0].shassi_info.node_now[3].z;
-                ddd=script_eff_skid_mark.AddSkidMark(pos, normal, tmp_local_drift_rate, ddd);
+                skid_mark_3 = script_eff_skid_mark.AddSkidMark(pos, normal, tmp_local_drift_rate, skid_mark_3);
             }
 
             script_shadow.Calc();
@@ -1052,8 +1049,7 @@ public class GameModeGame : MonoBehaviour
                 Test.transform.localPosition = new Vector3(tmp_local_pos.x, tmp_local_pos.y + 30, tmp_local_pos.z);
             }
 
-            Test.transform.localRotation = Quaternion.Euler(0, 0 + h_car_race[0].shassi_info.rot + hhhh, 0);
-            aaaa++;
+            Test.transform.localRotation = Quaternion.Euler(0, 0 + h_car_race[0].shassi_info.rot + test_rot_offset, 0);
             for (int i = 0; i < (int)H_CAR_RACE_CTRL_CAR.MAX; i++)
             {
                 Vector3 tmp_local_pos;
@@ -1627,8 +1623,8 @@ public class GameModeGame : MonoBehaviour
 
             // Every part prefab needs a BoxCollider. The colliders stay off until the part breaks
             // off.
-            BoxCollider colsol = obj_parts[i].transform.GetComponent<BoxCollider>();
-            colsol.enabled = false;
+            BoxCollider box_collider = obj_parts[i].transform.GetComponent<BoxCollider>();
+            box_collider.enabled = false;
 
         }
         break_parts_flg = false;
@@ -1831,10 +1827,10 @@ public class GameModeGame : MonoBehaviour
         GameObject obj = DiveCamera.transform.FindChild("Camera_left").gameObject;
 
         //現在位置
-        Vector3 dmmy;
-        dmmy.x = h_car_race[0].body_info.m[0, 3];
-        dmmy.y = h_car_race[0].body_info.m[1, 3];
-        dmmy.z = h_car_race[0].body_info.m[2, 3];
+        Vector3 car_pos;
+        car_pos.x = h_car_race[0].body_info.m[0, 3];
+        car_pos.y = h_car_race[0].body_info.m[1, 3];
+        car_pos.z = h_car_race[0].body_info.m[2, 3];
 
         // 車がポテトに近づくと取得
         for (int po = 0; po < (int)DEF_POTETO_TBL.MAX; po++)
@@ -1854,7 +1850,7 @@ public class GameModeGame : MonoBehaviour
                 // A fry is collected when the car is within 21 on the ground plane and within 41
                 // in 3D. The 3D limit stops the car from collecting fries on a level above or
                 // below it.
-                if (script_math.CalcLength2d(dmmy, poteto_tbl[po].v) < 21.0f && script_math.CalcLength3d(dmmy, poteto_tbl[po].v) < 41.0f)
+                if (script_math.CalcLength2d(car_pos, poteto_tbl[po].v) < 21.0f && script_math.CalcLength3d(car_pos, poteto_tbl[po].v) < 41.0f)
                 {
                     script_AudioEat.Play();
                     poteto_tbl[po].obj.SetActiveRecursively(false);
@@ -1908,13 +1904,13 @@ public class GameModeGame : MonoBehaviour
 
         // Always uses car 0, whatever index the caller is looping over. The named child has to
         // carry a Rigidbody.
-        Rigidbody colsol = car_body[i].transform.FindChild(name).transform.GetComponent<Rigidbody>();
+        Rigidbody rigidbody = car_body[i].transform.FindChild(name).transform.GetComponent<Rigidbody>();
         // Launch velocity is the centre's movement over the last frame times 45, plus 70 upward. A
         // part from a car moving 2 units per frame in x leaves at (90, 70, 0) plus any vertical
         // movement.
-        colsol.velocity = new Vector3((h_car_race[i].shassi_info.center.x - h_car_race[i].shassi_info.center_old.x) * 45, (h_car_race[i].shassi_info.center.y - h_car_race[i].shassi_info.center_old.y) * 45 + 70, (h_car_race[i].shassi_info.center.z - h_car_race[i].shassi_info.center_old.z) * 45);
+        rigidbody.velocity = new Vector3((h_car_race[i].shassi_info.center.x - h_car_race[i].shassi_info.center_old.x) * 45, (h_car_race[i].shassi_info.center.y - h_car_race[i].shassi_info.center_old.y) * 45 + 70, (h_car_race[i].shassi_info.center.z - h_car_race[i].shassi_info.center_old.z) * 45);
         // Each spin axis is drawn from -100 to 10, so most parts spin in the negative direction.
-        colsol.angularVelocity = new Vector3(UnityEngine.Random.Range(-100f, 10f), UnityEngine.Random.Range(-100f, 10f), UnityEngine.Random.Range(-100f, 10f));
+        rigidbody.angularVelocity = new Vector3(UnityEngine.Random.Range(-100f, 10f), UnityEngine.Random.Range(-100f, 10f), UnityEngine.Random.Range(-100f, 10f));
     }
 
     public void TestSpringOn()
@@ -1966,8 +1962,8 @@ public class GameModeGame : MonoBehaviour
 
                 // The colliders are turned off in Init so attached parts cannot collide with the
                 // car. They are turned on only as each part is knocked off.
-                BoxCollider colsol = obj_parts[break_parts_count].transform.GetComponent<BoxCollider>();
-                colsol.enabled = true;
+                BoxCollider box_collider = obj_parts[break_parts_count].transform.GetComponent<BoxCollider>();
+                box_collider.enabled = true;
                 script_AudioFire.Play();
             }
 

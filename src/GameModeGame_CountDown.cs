@@ -11,7 +11,7 @@ CountDown_Coroutine()
 
 public class GameModeGame_CountDown : MonoBehaviour {
 
-    private float ball_pos_x = 600f;
+    private float ball_pos_y = 600f;
     private float ball_power_max = -90f;
 
 	private GameModeGame script_game;
@@ -48,13 +48,13 @@ public class GameModeGame_CountDown : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// ball_pos_x restarts at 500 here, not at the field initialiser's 600. ball_power_max must be
+	/// ball_pos_y restarts at 500 here, not at the field initialiser's 600. ball_power_max must be
 	/// negative for the bounces to shrink toward zero.
 	/// </summary>
 	public void CountDownInit(){
 		progress_id = 0;
 		ball_power = 0;
-        ball_pos_x = 500f;
+        ball_pos_y = 500f;
         ball_power_max = -90f;
 
 		ready_wait_time = 0;
@@ -100,14 +100,14 @@ public class GameModeGame_CountDown : MonoBehaviour {
             {
 				//↓
                 ball_power = ball_power + 6.5f;
-                ball_pos_x = ball_pos_x - ball_power * 2f * (Time.deltaTime * 4f);
+                ball_pos_y = ball_pos_y - ball_power * 2f * (Time.deltaTime * 4f);
 
                 // On each landing, ball_power takes the current bounce impulse and the next
                 // impulse is 40 weaker. -90, -50 and -10 give three bounces; at +30 it clamps and
                 // the phase ends.
-                if (ball_pos_x < -40f)
+                if (ball_pos_y < -40f)
                 {
-                    ball_pos_x = -40f;
+                    ball_pos_y = -40f;
                     ball_power = ball_power_max;
                     ball_power_max = ball_power_max + 40f;
 
@@ -192,15 +192,15 @@ public class GameModeGame_CountDown : MonoBehaviour {
             {
                 // The x offset keeps the 299-wide sprite centred while its width shrinks. For
                 // example, at scale 0.5 the rect is x -74.75, width 149.5.
-                tmp_local_rect_ready.SetRect(-149.5f + 299f * (1f - tmp_ready_scale_x) *0.5f, ball_pos_x, 299f * tmp_ready_scale_x, 86f);
+                tmp_local_rect_ready.SetRect(-149.5f + 299f * (1f - tmp_ready_scale_x) *0.5f, ball_pos_y, 299f * tmp_ready_scale_x, 86f);
             }
 			//VR
 			else
             {
                 // In headset view the two copies sit a quarter of the screen width right and left
                 // of centre, one per eye.
-                tmp_local_rect_ready.SetRect(-149.5f + 299f * (1f - tmp_ready_scale_x) * 0.5f + Screen.width * 0.5f * 0.5f, ball_pos_x, 299f * tmp_ready_scale_x, 86f);
-                tmp_local_rect_ready_VR.SetRect(-149.5f + 299f * (1f - tmp_ready_scale_x) * 0.5f - Screen.width * 0.5f * 0.5f, ball_pos_x, 299f * tmp_ready_scale_x, 86f);
+                tmp_local_rect_ready.SetRect(-149.5f + 299f * (1f - tmp_ready_scale_x) * 0.5f + Screen.width * 0.5f * 0.5f, ball_pos_y, 299f * tmp_ready_scale_x, 86f);
+                tmp_local_rect_ready_VR.SetRect(-149.5f + 299f * (1f - tmp_ready_scale_x) * 0.5f - Screen.width * 0.5f * 0.5f, ball_pos_y, 299f * tmp_ready_scale_x, 86f);
             }
 
 

@@ -11,7 +11,7 @@ GameOver_Coroutine()
 
 public class GameModeGame_GameOver : MonoBehaviour {
 
-    private float ball_pos_x = 600f;
+    private float ball_pos_y = 600f;
     private float ball_power_max = -90f;
 
 	private GameModeGame script_game;
@@ -48,7 +48,7 @@ public class GameModeGame_GameOver : MonoBehaviour {
 	void GameOverInit(){
 		progress_id = 0;
 		ball_power = 0;
-        ball_pos_x = 500f;
+        ball_pos_y = 500f;
         ball_power_max = -90f;
 
 		ready_wait_time = 0;
@@ -91,11 +91,11 @@ public class GameModeGame_GameOver : MonoBehaviour {
                 ball_power = ball_power + 6.5f;
                 // This is the same bounce as the countdown: impulses of -90, -50 and -10, then it
                 // stops.
-                ball_pos_x = ball_pos_x - ball_power * 2f * (Time.deltaTime * 4f);
+                ball_pos_y = ball_pos_y - ball_power * 2f * (Time.deltaTime * 4f);
 
-                if (ball_pos_x < -20f)
+                if (ball_pos_y < -20f)
                 {
-                    ball_pos_x = -20f;
+                    ball_pos_y = -20f;
                     ball_power = ball_power_max;
                     ball_power_max = ball_power_max + 40f;
 
@@ -144,15 +144,15 @@ public class GameModeGame_GameOver : MonoBehaviour {
             if (script_game.dive_camera_use_flg == false)
             {
                 // The x offset keeps the 434-wide banner centred while its width shrinks.
-                tmp_local_rect_game_over.SetRect(-217f + 434f * (1f - tmp_ready_scale_x) * 0.5f, ball_pos_x, 434f * tmp_ready_scale_x, 69f);
+                tmp_local_rect_game_over.SetRect(-217f + 434f * (1f - tmp_ready_scale_x) * 0.5f, ball_pos_y, 434f * tmp_ready_scale_x, 69f);
             }
 			//VR
 			else
             {
                 // The headset copies sit a quarter of the screen width to each side, the same as
                 // in the countdown.
-                tmp_local_rect_game_over.SetRect(-217f + 434f * (1f - tmp_ready_scale_x) * 0.5f + Screen.width * 0.5f * 0.5f, ball_pos_x, 434f * tmp_ready_scale_x, 69f);
-                tmp_local_rect_game_over_VR.SetRect(-217f + 434f * (1f - tmp_ready_scale_x) * 0.5f - Screen.width * 0.5f * 0.5f, ball_pos_x, 434f * tmp_ready_scale_x, 69f);
+                tmp_local_rect_game_over.SetRect(-217f + 434f * (1f - tmp_ready_scale_x) * 0.5f + Screen.width * 0.5f * 0.5f, ball_pos_y, 434f * tmp_ready_scale_x, 69f);
+                tmp_local_rect_game_over_VR.SetRect(-217f + 434f * (1f - tmp_ready_scale_x) * 0.5f - Screen.width * 0.5f * 0.5f, ball_pos_y, 434f * tmp_ready_scale_x, 69f);
             }
 
             yield return 0;

@@ -12,16 +12,16 @@ public class GameModeGame_Score : MonoBehaviour {
 	GameObject obj_ui_root;
 	
 	GameObject obj_score;
-	GameObject obj_time_suji_xxx0;
-	GameObject obj_time_suji_xx0x;
-	GameObject obj_time_suji_x0xx;
-	GameObject obj_time_suji_0xxx;
+	GameObject obj_score_suji_xxx0;
+	GameObject obj_score_suji_xx0x;
+	GameObject obj_score_suji_x0xx;
+	GameObject obj_score_suji_0xxx;
 	
 	GameObject obj_score_VR;
-	GameObject obj_time_suji_xxx0_VR;
-	GameObject obj_time_suji_xx0x_VR;
-	GameObject obj_time_suji_x0xx_VR;
-	GameObject obj_time_suji_0xxx_VR;
+	GameObject obj_score_suji_xxx0_VR;
+	GameObject obj_score_suji_xx0x_VR;
+	GameObject obj_score_suji_x0xx_VR;
+	GameObject obj_score_suji_0xxx_VR;
 	
 	
 	int progress_id;
@@ -35,29 +35,29 @@ public class GameModeGame_Score : MonoBehaviour {
 		obj_ui_root = transform.Find ("/UI Root").gameObject;
 		
 		obj_score = obj_ui_root.transform.FindChild ("SpriteScore").gameObject;
-		obj_time_suji_xxx0 = obj_ui_root.transform.FindChild ("SpriteScoreSuji_xxx0").gameObject;
-		obj_time_suji_xx0x = obj_ui_root.transform.FindChild ("SpriteScoreSuji_xx0x").gameObject;
-		obj_time_suji_x0xx = obj_ui_root.transform.FindChild ("SpriteScoreSuji_x0xx").gameObject;
-		obj_time_suji_0xxx = obj_ui_root.transform.FindChild ("SpriteScoreSuji_0xxx").gameObject;
+		obj_score_suji_xxx0 = obj_ui_root.transform.FindChild ("SpriteScoreSuji_xxx0").gameObject;
+		obj_score_suji_xx0x = obj_ui_root.transform.FindChild ("SpriteScoreSuji_xx0x").gameObject;
+		obj_score_suji_x0xx = obj_ui_root.transform.FindChild ("SpriteScoreSuji_x0xx").gameObject;
+		obj_score_suji_0xxx = obj_ui_root.transform.FindChild ("SpriteScoreSuji_0xxx").gameObject;
 		
 		obj_score_VR = obj_ui_root.transform.FindChild ("SpriteScore_VR").gameObject;
-		obj_time_suji_xxx0_VR = obj_ui_root.transform.FindChild ("SpriteScoreSuji_xxx0_VR").gameObject;
-		obj_time_suji_xx0x_VR = obj_ui_root.transform.FindChild ("SpriteScoreSuji_xx0x_VR").gameObject;
-		obj_time_suji_x0xx_VR = obj_ui_root.transform.FindChild ("SpriteScoreSuji_x0xx_VR").gameObject;
-		obj_time_suji_0xxx_VR = obj_ui_root.transform.FindChild ("SpriteScoreSuji_0xxx_VR").gameObject;
+		obj_score_suji_xxx0_VR = obj_ui_root.transform.FindChild ("SpriteScoreSuji_xxx0_VR").gameObject;
+		obj_score_suji_xx0x_VR = obj_ui_root.transform.FindChild ("SpriteScoreSuji_xx0x_VR").gameObject;
+		obj_score_suji_x0xx_VR = obj_ui_root.transform.FindChild ("SpriteScoreSuji_x0xx_VR").gameObject;
+		obj_score_suji_0xxx_VR = obj_ui_root.transform.FindChild ("SpriteScoreSuji_0xxx_VR").gameObject;
 		
 		
 		tmp_local_sprite_score = obj_score.transform.GetComponent<UISprite>();
-		tmp_local_sprite_num_xxx0 = obj_time_suji_xxx0.transform.GetComponent<UISprite>();
-		tmp_local_sprite_num_xx0x = obj_time_suji_xx0x.transform.GetComponent<UISprite>();
-		tmp_local_sprite_num_x0xx = obj_time_suji_x0xx.transform.GetComponent<UISprite>();
-		tmp_local_sprite_num_0xxx = obj_time_suji_0xxx.transform.GetComponent<UISprite>();
+		tmp_local_sprite_num_xxx0 = obj_score_suji_xxx0.transform.GetComponent<UISprite>();
+		tmp_local_sprite_num_xx0x = obj_score_suji_xx0x.transform.GetComponent<UISprite>();
+		tmp_local_sprite_num_x0xx = obj_score_suji_x0xx.transform.GetComponent<UISprite>();
+		tmp_local_sprite_num_0xxx = obj_score_suji_0xxx.transform.GetComponent<UISprite>();
 		
 		tmp_local_sprite_score_VR = obj_score_VR.transform.GetComponent<UISprite>();
-		tmp_local_sprite_num_xxx0_VR = obj_time_suji_xxx0_VR.transform.GetComponent<UISprite>();
-		tmp_local_sprite_num_xx0x_VR = obj_time_suji_xx0x_VR.transform.GetComponent<UISprite>();
-		tmp_local_sprite_num_x0xx_VR = obj_time_suji_x0xx_VR.transform.GetComponent<UISprite>();
-		tmp_local_sprite_num_0xxx_VR = obj_time_suji_0xxx_VR.transform.GetComponent<UISprite>();
+		tmp_local_sprite_num_xxx0_VR = obj_score_suji_xxx0_VR.transform.GetComponent<UISprite>();
+		tmp_local_sprite_num_xx0x_VR = obj_score_suji_xx0x_VR.transform.GetComponent<UISprite>();
+		tmp_local_sprite_num_x0xx_VR = obj_score_suji_x0xx_VR.transform.GetComponent<UISprite>();
+		tmp_local_sprite_num_0xxx_VR = obj_score_suji_0xxx_VR.transform.GetComponent<UISprite>();
 		
 		
 		// The digit sprites are filled before the objects are hidden below, so they already show a
@@ -73,26 +73,26 @@ public class GameModeGame_Score : MonoBehaviour {
 		NumCh (TimeSub (4,1, score) , tmp_local_sprite_num_0xxx_VR);
 		
 		obj_score.SetActive (false);
-		obj_time_suji_xxx0.SetActive (false);
-		obj_time_suji_xx0x.SetActive (false);
-		obj_time_suji_x0xx.SetActive (false);
-		obj_time_suji_0xxx.SetActive (false);
+		obj_score_suji_xxx0.SetActive (false);
+		obj_score_suji_xx0x.SetActive (false);
+		obj_score_suji_x0xx.SetActive (false);
+		obj_score_suji_0xxx.SetActive (false);
 		
 		obj_score_VR.SetActive (false);
-		obj_time_suji_xxx0_VR.SetActive (false);
-		obj_time_suji_xx0x_VR.SetActive (false);
-		obj_time_suji_x0xx_VR.SetActive (false);
-		obj_time_suji_0xxx_VR.SetActive (false);
+		obj_score_suji_xxx0_VR.SetActive (false);
+		obj_score_suji_xx0x_VR.SetActive (false);
+		obj_score_suji_x0xx_VR.SetActive (false);
+		obj_score_suji_0xxx_VR.SetActive (false);
 		
-		tmp_local_sprite_num_xxx0 = obj_time_suji_xxx0.transform.GetComponent<UISprite>();
-		tmp_local_sprite_num_xx0x = obj_time_suji_xx0x.transform.GetComponent<UISprite>();
-		tmp_local_sprite_num_x0xx = obj_time_suji_x0xx.transform.GetComponent<UISprite>();
-		tmp_local_sprite_num_0xxx = obj_time_suji_0xxx.transform.GetComponent<UISprite>();
+		tmp_local_sprite_num_xxx0 = obj_score_suji_xxx0.transform.GetComponent<UISprite>();
+		tmp_local_sprite_num_xx0x = obj_score_suji_xx0x.transform.GetComponent<UISprite>();
+		tmp_local_sprite_num_x0xx = obj_score_suji_x0xx.transform.GetComponent<UISprite>();
+		tmp_local_sprite_num_0xxx = obj_score_suji_0xxx.transform.GetComponent<UISprite>();
 		
-		tmp_local_sprite_num_xxx0_VR = obj_time_suji_xxx0_VR.transform.GetComponent<UISprite>();
-		tmp_local_sprite_num_xx0x_VR = obj_time_suji_xx0x_VR.transform.GetComponent<UISprite>();
-		tmp_local_sprite_num_x0xx_VR = obj_time_suji_x0xx_VR.transform.GetComponent<UISprite>();
-		tmp_local_sprite_num_0xxx_VR = obj_time_suji_0xxx_VR.transform.GetComponent<UISprite>();
+		tmp_local_sprite_num_xxx0_VR = obj_score_suji_xxx0_VR.transform.GetComponent<UISprite>();
+		tmp_local_sprite_num_xx0x_VR = obj_score_suji_xx0x_VR.transform.GetComponent<UISprite>();
+		tmp_local_sprite_num_x0xx_VR = obj_score_suji_x0xx_VR.transform.GetComponent<UISprite>();
+		tmp_local_sprite_num_0xxx_VR = obj_score_suji_0xxx_VR.transform.GetComponent<UISprite>();
 	}
 	
 	void CountDownInit ()
@@ -255,18 +255,18 @@ public class GameModeGame_Score : MonoBehaviour {
 		
 		UIRect rect_score = obj_score.transform.GetComponent<UIRect>();
 
-		UIRect rect_time_suji_0xxx = obj_time_suji_0xxx.transform.GetComponent<UIRect>();
-		UIRect rect_time_suji_x0xx = obj_time_suji_x0xx.transform.GetComponent<UIRect>();
-		UIRect rect_time_suji_xx0x = obj_time_suji_xx0x.transform.GetComponent<UIRect>();
-		UIRect rect_time_suji_xxx0 = obj_time_suji_xxx0.transform.GetComponent<UIRect>();
+		UIRect rect_score_suji_0xxx = obj_score_suji_0xxx.transform.GetComponent<UIRect>();
+		UIRect rect_score_suji_x0xx = obj_score_suji_x0xx.transform.GetComponent<UIRect>();
+		UIRect rect_score_suji_xx0x = obj_score_suji_xx0x.transform.GetComponent<UIRect>();
+		UIRect rect_score_suji_xxx0 = obj_score_suji_xxx0.transform.GetComponent<UIRect>();
 		
 		
 		UIRect rect_score_VR = obj_score_VR.transform.GetComponent<UIRect>();
 
-		UIRect rect_time_suji_0xxx_VR = obj_time_suji_0xxx_VR.transform.GetComponent<UIRect>();
-		UIRect rect_time_suji_x0xx_VR = obj_time_suji_x0xx_VR.transform.GetComponent<UIRect>();
-		UIRect rect_time_suji_xx0x_VR = obj_time_suji_xx0x_VR.transform.GetComponent<UIRect>();
-		UIRect rect_time_suji_xxx0_VR = obj_time_suji_xxx0_VR.transform.GetComponent<UIRect>();
+		UIRect rect_score_suji_0xxx_VR = obj_score_suji_0xxx_VR.transform.GetComponent<UIRect>();
+		UIRect rect_score_suji_x0xx_VR = obj_score_suji_x0xx_VR.transform.GetComponent<UIRect>();
+		UIRect rect_score_suji_xx0x_VR = obj_score_suji_xx0x_VR.transform.GetComponent<UIRect>();
+		UIRect rect_score_suji_xxx0_VR = obj_score_suji_xxx0_VR.transform.GetComponent<UIRect>();
 
 
 
@@ -326,44 +326,44 @@ public class GameModeGame_Score : MonoBehaviour {
 			{
 				float tmp_local_ngui_pos_x;
 				tmp_local_ngui_pos_x = -250+pos_x;
-				rect_time_suji_0xxx.SetRect (-64+tmp_local_ngui_pos_x , -64+pos_y + scroll_y,  128 , 128);//output
+				rect_score_suji_0xxx.SetRect (-64+tmp_local_ngui_pos_x , -64+pos_y + scroll_y,  128 , 128);//output
 				{
 					float tmp_right_space;
 					tmp_right_space = Screen.width - (Screen.width*0.5f + tmp_local_ngui_pos_x);
-					rect_time_suji_0xxx_VR.SetRect (-64-tmp_right_space , -64+pos_y + scroll_y,  128 , 128);//output
+					rect_score_suji_0xxx_VR.SetRect (-64-tmp_right_space , -64+pos_y + scroll_y,  128 , 128);//output
 				}
 			}
 			
 			{
 				float tmp_local_ngui_pos_x;
 				tmp_local_ngui_pos_x = -200+pos_x;
-				rect_time_suji_x0xx.SetRect (-64+tmp_local_ngui_pos_x , -64+pos_y + scroll_y,  128 , 128);//output
+				rect_score_suji_x0xx.SetRect (-64+tmp_local_ngui_pos_x , -64+pos_y + scroll_y,  128 , 128);//output
 				{
 					float tmp_right_space;
 					tmp_right_space = Screen.width - (Screen.width*0.5f + tmp_local_ngui_pos_x);
-					rect_time_suji_x0xx_VR.SetRect (-64-tmp_right_space , -64+pos_y + scroll_y,  128 , 128);//output
+					rect_score_suji_x0xx_VR.SetRect (-64-tmp_right_space , -64+pos_y + scroll_y,  128 , 128);//output
 				}
 			}
 			
 			{
 				float tmp_local_ngui_pos_x;
 				tmp_local_ngui_pos_x = -150+pos_x;
-				rect_time_suji_xx0x.SetRect (-64+tmp_local_ngui_pos_x , -64+pos_y + scroll_y,  128 , 128);//output
+				rect_score_suji_xx0x.SetRect (-64+tmp_local_ngui_pos_x , -64+pos_y + scroll_y,  128 , 128);//output
 				{
 					float tmp_right_space;
 					tmp_right_space = Screen.width - (Screen.width*0.5f + tmp_local_ngui_pos_x);
-					rect_time_suji_xx0x_VR.SetRect (-64-tmp_right_space , -64+pos_y + scroll_y,  128 , 128);//output
+					rect_score_suji_xx0x_VR.SetRect (-64-tmp_right_space , -64+pos_y + scroll_y,  128 , 128);//output
 				}
 			}
 			
 			{
 				float tmp_local_ngui_pos_x;
 				tmp_local_ngui_pos_x = -100+pos_x;
-				rect_time_suji_xxx0.SetRect (-64+tmp_local_ngui_pos_x , -64+pos_y + scroll_y,  128 , 128);//output
+				rect_score_suji_xxx0.SetRect (-64+tmp_local_ngui_pos_x , -64+pos_y + scroll_y,  128 , 128);//output
 				{
 					float tmp_right_space;
 					tmp_right_space = Screen.width - (Screen.width*0.5f + tmp_local_ngui_pos_x);
-					rect_time_suji_xxx0_VR.SetRect (-64-tmp_right_space , -64+pos_y + scroll_y,  128 , 128);//output
+					rect_score_suji_xxx0_VR.SetRect (-64-tmp_right_space , -64+pos_y + scroll_y,  128 , 128);//output
 				}
 			}
 			
@@ -373,18 +373,18 @@ public class GameModeGame_Score : MonoBehaviour {
 				// Objects are turned on each frame during the slide-in. The rect is always set
 				// before this, so an element never appears at a stale position.
 				obj_score.SetActive (true);
-				obj_time_suji_xxx0.SetActive (true);
-				obj_time_suji_xx0x.SetActive (true);
-				obj_time_suji_x0xx.SetActive (true);
-				obj_time_suji_0xxx.SetActive (true);
+				obj_score_suji_xxx0.SetActive (true);
+				obj_score_suji_xx0x.SetActive (true);
+				obj_score_suji_x0xx.SetActive (true);
+				obj_score_suji_0xxx.SetActive (true);
 				
 				if (script_game.dive_camera_use_flg == true)
 				{
 					obj_score_VR.SetActive (true);
-					obj_time_suji_xxx0_VR.SetActive (true);
-					obj_time_suji_xx0x_VR.SetActive (true);
-					obj_time_suji_x0xx_VR.SetActive (true);
-					obj_time_suji_0xxx_VR.SetActive (true);
+					obj_score_suji_xxx0_VR.SetActive (true);
+					obj_score_suji_xx0x_VR.SetActive (true);
+					obj_score_suji_x0xx_VR.SetActive (true);
+					obj_score_suji_0xxx_VR.SetActive (true);
 				}
 				
 				if ( scroll_y <= 0 - pos_hosei_y )
@@ -398,17 +398,17 @@ public class GameModeGame_Score : MonoBehaviour {
 				if ( scroll_y >= 250 )
 				{
 					obj_score.SetActive (false);
-					obj_time_suji_xxx0.SetActive (false);
-					obj_time_suji_xx0x.SetActive (false);
-					obj_time_suji_x0xx.SetActive (false);
-					obj_time_suji_0xxx.SetActive (false);
+					obj_score_suji_xxx0.SetActive (false);
+					obj_score_suji_xx0x.SetActive (false);
+					obj_score_suji_x0xx.SetActive (false);
+					obj_score_suji_0xxx.SetActive (false);
 					
 					// Both sets are hidden on slide-out, whatever the current headset setting is.
 					obj_score_VR.SetActive (false);
-					obj_time_suji_xxx0_VR.SetActive (false);
-					obj_time_suji_xx0x_VR.SetActive (false);
-					obj_time_suji_x0xx_VR.SetActive (false);
-					obj_time_suji_0xxx_VR.SetActive (false);
+					obj_score_suji_xxx0_VR.SetActive (false);
+					obj_score_suji_xx0x_VR.SetActive (false);
+					obj_score_suji_x0xx_VR.SetActive (false);
+					obj_score_suji_0xxx_VR.SetActive (false);
 					break;
 				}
 			}

@@ -59,7 +59,7 @@ public class GameModeGame_Time : MonoBehaviour {
 		obj_time_suji_0x_VR.SetActive (false);
 	}
 
-	float ball_pos_x = 600;	
+	float ball_pos_y = 600;	
 	
 	float time_max = 52;
 	

@@ -61,7 +61,7 @@ public class GameModeTitle : MonoBehaviour
 
 	private float ball_power;
 
-	private float ball_pos_x;
+	private float ball_pos_y;
 
 	private float ball_power_max; 
 
@@ -140,7 +140,7 @@ public class GameModeTitle : MonoBehaviour
 
 		progress_id = 0;
 		ball_power = 0.0f;
-		ball_pos_x = 600.0f;
+		ball_pos_y = 600.0f;
 		ball_power_max = -90.0f;
 
 		obj_title_bg.SetActive( true );
@@ -181,7 +181,7 @@ public class GameModeTitle : MonoBehaviour
 		
 		float sin_rot = 0.0f;
 
-		float aaa = 0.0f;
+		float pulse_scale = 0.0f;
 		
 		button_push_start_l_flg = false;
 		button_push_start_r_flg = false;
@@ -226,9 +226,9 @@ public class GameModeTitle : MonoBehaviour
 			// the bounce stops and progress_id moves on.
 			if(progress_id == 0){
 				ball_power += 6.5f;//速度の符号
-				ball_pos_x -= ball_power * 2.0f * (Time.deltaTime * 4);
-				if(ball_pos_x < 210){
-					ball_pos_x = 210;
+				ball_pos_y -= ball_power * 2.0f * (Time.deltaTime * 4);
+				if(ball_pos_y < 210){
+					ball_pos_y = 210;
 					ball_power = ball_power_max; //速度の大きさ
 					ball_power_max += 40.0f;//速度の減り具合
 					if(ball_power_max > 0){
@@ -240,7 +240,7 @@ public class GameModeTitle : MonoBehaviour
 
 			UIRect tmp_local_rect_title_msg = obj_title_msg.transform.GetComponent<UIRect>();
 
-			tmp_local_rect_title_msg.SetRect(-640.0f  , -160.0f + ball_pos_x , 1280.0f , 320.0f);
+			tmp_local_rect_title_msg.SetRect(-640.0f  , -160.0f + ball_pos_y , 1280.0f , 320.0f);
 
 			obj_title_msg.SetActive( true );
 
@@ -272,16 +272,16 @@ public class GameModeTitle : MonoBehaviour
 					obj_button_title_start_1.SetActive( true );
 					obj_button_title_start_2.SetActive( true );
 
-					aaa = script_math.CalcSinTblGet(0.0f , (0.05f + 0.015f) , sin_rot );
+					pulse_scale = script_math.CalcSinTblGet(0.0f , (0.05f + 0.015f) , sin_rot );
 					sin_rot += Time.deltaTime * 180.0f;
 
 					// Buttons and start sprites share one scale factor so each sprite pulses in
 					// step with its button.
-					obj_button_title_start_1.transform.localScale = new Vector3( 1.0f + aaa , 1.0f + aaa , 1.0f + aaa );
-					obj_button_title_start_2.transform.localScale = new Vector3( 1.0f + aaa , 1.0f + aaa , 1.0f + aaa );
+					obj_button_title_start_1.transform.localScale = new Vector3( 1.0f + pulse_scale , 1.0f + pulse_scale , 1.0f + pulse_scale );
+					obj_button_title_start_2.transform.localScale = new Vector3( 1.0f + pulse_scale , 1.0f + pulse_scale , 1.0f + pulse_scale );
 
-					obj_title_start_1.transform.localScale = new Vector3( 1.0f + aaa , 1.0f + aaa , 1.0f + aaa );
-					obj_title_start_2.transform.localScale = new Vector3( 1.0f + aaa , 1.0f + aaa , 1.0f + aaa );
+					obj_title_start_1.transform.localScale = new Vector3( 1.0f + pulse_scale , 1.0f + pulse_scale , 1.0f + pulse_scale );
+					obj_title_start_2.transform.localScale = new Vector3( 1.0f + pulse_scale , 1.0f + pulse_scale , 1.0f + pulse_scale );
 				}
 
 			}

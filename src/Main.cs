@@ -116,7 +116,7 @@ public class Main : MonoBehaviour
 	}
 	
 	// ゲームモード取得
-	public int GameModeSet()
+	public int GameModeGet()
 	{
 		return game_mode;
 	}

@@ -35,19 +35,19 @@ public class ScreenFade : MonoBehaviour
 		uiCamera = GameObject.Find("UICamera");
 		obj_ui_root = base.transform.Find("/UI Root").gameObject;
 		screen_fade.obj = obj_ui_root.transform.FindChild("SpriteFade").gameObject;
-		UISprite component = screen_fade.obj.transform.GetComponent<UISprite>();
+		UISprite fade_sprite = screen_fade.obj.transform.GetComponent<UISprite>();
 		screen_fade.obj.SetActive(true);
-		component.color = new Color(0f, 0f, 0f, 1f);
+		fade_sprite.color = new Color(0f, 0f, 0f, 1f);
 	}
 
 	public IEnumerator FadeOut()
 	{
 		float tmp_local_alpha = 0f;
-		UISprite component = screen_fade.obj.transform.GetComponent<UISprite>();
+		UISprite fade_sprite = screen_fade.obj.transform.GetComponent<UISprite>();
 		screen_fade.obj.SetActive(true);
 		while (true)
 		{
-			component.color = new Color(0f, 0f, 0f, tmp_local_alpha);
+			fade_sprite.color = new Color(0f, 0f, 0f, tmp_local_alpha);
 			// 2 per second: about 0.5 s, frame-rate independent.
 			tmp_local_alpha += Time.deltaTime * 2f;
 			if (tmp_local_alpha > 1f)
@@ -58,7 +58,7 @@ public class ScreenFade : MonoBehaviour
 		}
 		// Loop exits before drawing past 1, so pin the end at opaque.
 		tmp_local_alpha = 1f;
-		component.color = new Color(0f, 0f, 0f, tmp_local_alpha);
+		fade_sprite.color = new Color(0f, 0f, 0f, tmp_local_alpha);
 	}
 
 	public IEnumerator FadeIn()

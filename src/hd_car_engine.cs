@@ -412,7 +412,7 @@ public class hd_car_engine : MonoBehaviour {
 			( tmp_now_speed_len - script_game.h_car_race[ ctrl_id ].shassi_info.speed_length )
 				* 
 				( script_game.h_car_race[ ctrl_id ].control_info.speed_arrival_time_rate * script_game.h_car_race[ ctrl_id ].engine_info.io_accel_rate ) * tmp_torque
-					* script_game.rarePalFrameRateGet();
+					* script_game.FpsRateGet();
 		
 		// 2
 		script_game.h_car_race[ ctrl_id ].engine_info.mode = 1;
@@ -427,9 +427,9 @@ public class hd_car_engine : MonoBehaviour {
 		script_game.h_car_race[ ctrl_id ].shassi_info.speed_length -= 
 			( tmp_now_speed_len - script_game.h_car_race[ ctrl_id ].shassi_info.speed_length ) * 
 				( script_game.h_car_race[ ctrl_id ].control_info.speed_arrival_time_rate * script_game.h_car_race[ ctrl_id ].engine_info.io_accel_rate ) * tmp_torque
-					* script_game.rarePalFrameRateGet();
-		if( script_game.h_car_race[ ctrl_id ].shassi_info.speed_length < -1.5f * script_game.rarePalFrameRateGet() ){
-			script_game.h_car_race[ ctrl_id ].shassi_info.speed_length = -1.5f * script_game.rarePalFrameRateGet();
+					* script_game.FpsRateGet();
+		if( script_game.h_car_race[ ctrl_id ].shassi_info.speed_length < -1.5f * script_game.FpsRateGet() ){
+			script_game.h_car_race[ ctrl_id ].shassi_info.speed_length = -1.5f * script_game.FpsRateGet();
 		}
 		
 		// 2
@@ -450,15 +450,15 @@ public class hd_car_engine : MonoBehaviour {
 			// The brake step moves the speed toward zero from either side. If the speed is within
 			// one step of zero it is set to zero instead of overshooting.
 			if( script_game.h_car_race[ ctrl_id ].shassi_info.speed_length < -( tmp_deceleration_speed_len * script_game.h_car_race[ ctrl_id ].engine_info.io_brake_usually_rate ) * 
-				script_game.rarePalFrameRateGet() ){
+				script_game.FpsRateGet() ){
 					script_game.h_car_race[ ctrl_id ].shassi_info.speed_length += 
 						tmp_deceleration_speed_len * script_game.h_car_race[ ctrl_id ].engine_info.io_brake_usually_rate 
-							* script_game.rarePalFrameRateGet();
+							* script_game.FpsRateGet();
 				}else if( script_game.h_car_race[ ctrl_id ].shassi_info.speed_length > tmp_deceleration_speed_len * 
-				         script_game.h_car_race[ ctrl_id ].engine_info.io_brake_usually_rate * script_game.rarePalFrameRateGet() ){
+				         script_game.h_car_race[ ctrl_id ].engine_info.io_brake_usually_rate * script_game.FpsRateGet() ){
 					script_game.h_car_race[ ctrl_id ].shassi_info.speed_length -= 
 						tmp_deceleration_speed_len * script_game.h_car_race[ ctrl_id ].engine_info.io_brake_usually_rate 
-							* script_game.rarePalFrameRateGet();
+							* script_game.FpsRateGet();
 				}else{
 					script_game.h_car_race[ ctrl_id ].shassi_info.speed_length = 0.0f;
 				}

@@ -30,7 +30,7 @@ public class hd_sound_effect : MonoBehaviour {
 	/// </summary>
 	private static H_SOUND_EFFECT			h_sound_effect;
 
-	private int	vvv;
+	private int	gear_change_mute_count;
 
 	/// <summary>
 	/// RPM constants on the 0–8191 sound scale.
@@ -75,7 +75,7 @@ public class hd_sound_effect : MonoBehaviour {
 
 	public void H_Sound_Effect_Engine( int ctrl_id ){
 
-		float xx=0;
+		float rpm_offset_target=0;
 
 
 		//回転数
@@ -84,7 +84,7 @@ public class hd_sound_effect : MonoBehaviour {
 		if ( script_game.h_car_race[ctrl_id].tiya_info.jump_flg_se == true ){
 			// While airborne, the offset target lifts the sound to the 8191 ceiling: 8191 − 3195.5
 			// = 4995.5.
-			xx = 8191.0f - l_rpm_to_int;
+			rpm_offset_target = 8191.0f - l_rpm_to_int;
 		}
 
 		//壁ヒット時の待ちカウント設定
@@ -106,11 +106,11 @@ public class hd_sound_effect : MonoBehaviour {
 
 		if(h_sound_effect.engine.wall_hit_weit_flg == true){
 			// Assigned after the jump target, so a wall dip overrides it.
-			xx =						-H_SOUND_EFFECT_ENGINE_WALL_HIT_DOWN_DIFFERENCE;
+			rpm_offset_target =						-H_SOUND_EFFECT_ENGINE_WALL_HIT_DOWN_DIFFERENCE;
 		}
 
 		//ＲＰＭのエンジン音の食い違い解消技
-		h_sound_effect.engine.rpm_interpolat		= script_math.CalcTraceIdast1dCalc( h_sound_effect.engine.rpm_interpolat, xx, 0.19f );
+		h_sound_effect.engine.rpm_interpolat		= script_math.CalcTraceIdast1dCalc( h_sound_effect.engine.rpm_interpolat, rpm_offset_target, 0.19f );
 
 		script_game.h_car_race[ctrl_id].engine_info.rpm_sound_8191	=	(int)l_rpm_to_int + (int)h_sound_effect.engine.rpm_interpolat;
 
@@ -144,17 +144,17 @@ public class hd_sound_effect : MonoBehaviour {
 			l_vol += 0.19f;
 
 			if(script_game.h_car_race[ctrl_id].control_info.gear_change_flg == 1){
-				// vvv mutes the engine while gear_change_flg is 1 and for 9 more frames after. vvv
-				// is shared by all cars.
-				vvv = 10;
+				// gear_change_mute_count mutes the engine while gear_change_flg is 1 and for 9 more
+				// frames after. It is shared by all cars.
+				gear_change_mute_count = 10;
 			}
 			else {
-				vvv--;
-				if(vvv < 0){
-					vvv = 0;
+				gear_change_mute_count--;
+				if(gear_change_mute_count < 0){
+					gear_change_mute_count = 0;
 				}
 			}
-			if(vvv > 0){
+			if(gear_change_mute_count > 0){
 				l_vol = 0.0f;
 			}
 

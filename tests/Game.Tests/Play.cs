@@ -43,7 +43,7 @@ public class Play
 	}
 
 	public GameModeGame game { get { return Script<GameModeGame>("ScriptGame"); } }
-	public int mode { get { return Script<Main>().GameModeSet(); } }
+	public int mode { get { return Script<Main>().GameModeGet(); } }
 
 	public Vector3 CarPos()
 	{
