@@ -29,9 +29,9 @@ public class HIDEcarRaceUtil : MonoBehaviour {
 	void Awake () {
         // The slots are fixed at 32, so ctrl_id must be 0 to 31. Before Awake the arrays are null
         // and every per-slot call throws.
-        h_car_race_util.car_id = new int[32];
-        h_car_race_util.chara_id = new int[32];
-        h_car_race_util.ai_auto_use_flg = new bool[32];
+        h_car_race_util.car_id = new int[(int)GameModeGame.H_CAR_RACE_CTRL.MAX];
+        h_car_race_util.chara_id = new int[(int)GameModeGame.H_CAR_RACE_CTRL.MAX];
+        h_car_race_util.ai_auto_use_flg = new bool[(int)GameModeGame.H_CAR_RACE_CTRL.MAX];
     }
 
     public void hideCarRaceUtil_Ctrl_Max_Set( int ctrl_max )

@@ -69,7 +69,7 @@ public class ScreenFade : MonoBehaviour
 		{
 			fade_sprite.color = new Color(0f, 0f, 0f, tmp_local_alpha);
 			// 1 per second: fade-in takes about 1 s.
-			tmp_local_alpha -= Time.deltaTime * 1f;
+			tmp_local_alpha -= Time.deltaTime;
 			if (tmp_local_alpha < 0f)
 			{
 				break;

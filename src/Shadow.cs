@@ -27,7 +27,7 @@ public class Shadow : MonoBehaviour {
 		mesh.Clear ();
 
 		// A counting pass sizes the arrays exactly. With no car shown, the mesh stays empty.
-		for( i = 0; i < 32; i++){
+		for( i = 0; i < (int)GameModeGame.H_CAR_RACE_CTRL.MAX; i++){
 			if(script_game.h_car_race[i].disp_flg == true){
 				disp_car++;
 			}
@@ -48,7 +48,7 @@ public class Shadow : MonoBehaviour {
 		vct4.w= 1.0f;		
 		disp_car = 0;
 
-		for(i = 0; i < 32; i++){
+		for(i = 0; i < (int)GameModeGame.H_CAR_RACE_CTRL.MAX; i++){
 			if(script_game.h_car_race[i].disp_flg == true){
 
 				//影を少し上げる

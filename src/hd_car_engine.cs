@@ -57,7 +57,7 @@ public class hd_car_engine : MonoBehaviour {
 		// the gear lookups will overrun.
 		script_game.h_car_race[ ctrl_id ].engine_info.gear_max = script_table.h_car_engine_tbl[engine_id].gear_max;
 		
-		for(int i = 0 ; i < 5 ; ++i ){
+		for(int i = 0 ; i < (int)GameModeGame.H_CAR_ENGINE_GEAR.MAX ; ++i ){
 			// Each gear's acceleration is scaled by the same speed factor as its top speed, and
 			// also by the car's gear acceleration rate.
 			script_game.h_car_race[ ctrl_id ].engine_info.gear_tbl[i]		 = script_table.h_car_engine_tbl[engine_id].gear_tbl[i] * tmp_speed_scale * script_game.h_car_race[ ctrl_id ].control_info.total_gear_acceleration_rate;
@@ -65,7 +65,7 @@ public class hd_car_engine : MonoBehaviour {
 		}
 
 		// 4
-		for(int i = 0 ; i < 17 ; ++i ){
+		for(int i = 0 ; i < hd_ez_car_engine.H_TORQUE_CURB_RESO ; ++i ){
 			script_game.h_car_race[ ctrl_id ].engine_info.torque_curve_tbl[i] = script_table.h_car_engine_tbl[ engine_id ].torque_curve_tbl[i];
 		}
 
@@ -204,7 +204,7 @@ public class hd_car_engine : MonoBehaviour {
 		// The needle shown to the driver reads 6% above the raw needle, capped at 1.0, so the dial
 		// reaches full scale slightly before the raw value does; the sound target is taken from
 		// this value before the jump override below.
-		float tmp_rpm_needle_answer = script_game.h_car_race[ ctrl_id ].engine_info.rpm_needle * (float)(1.06);
+		float tmp_rpm_needle_answer = script_game.h_car_race[ ctrl_id ].engine_info.rpm_needle * 1.06f;
 		if( tmp_rpm_needle_answer > 1.0f ){
 			tmp_rpm_needle_answer = 1.0f;
 		}
@@ -296,7 +296,7 @@ public class hd_car_engine : MonoBehaviour {
 		script_game.h_car_race[ ctrl_id ].engine_info.torque_curve_id = 
 			(int)script_math.CalcReducedScaleChangeNoLimit(
 				script_game.h_car_race[ ctrl_id ].control_info.speed_now_theory_km_max ,
-				(float)hd_ez_car_engine.H_TORQUE_CURB_RESO ,tmp_length_now_theory_gear_max );
+				hd_ez_car_engine.H_TORQUE_CURB_RESO ,tmp_length_now_theory_gear_max );
 		
 		// torque_curve_id is used directly as an index into torque_curve_tbl, so it is kept within
 		// 0 to H_TORQUE_CURB_RESO - 1.
@@ -329,7 +329,7 @@ public class hd_car_engine : MonoBehaviour {
 		//---
 		rtn = (int)script_math.CalcReducedScaleChangeNoLimit(
 			tmp_speed_now_theory_km_max ,
-			(float)hd_ez_car_engine.H_TORQUE_CURB_RESO , 
+			hd_ez_car_engine.H_TORQUE_CURB_RESO , 
 			tmp_length_now_theory_gear_max );
 		
 		//---
@@ -376,7 +376,7 @@ public class hd_car_engine : MonoBehaviour {
 		for(tmp_count0 = 0 ; tmp_count0 < script_game.h_car_race[ ctrl_id ].engine_info.gear_max - 1 ; ++tmp_count0 ){ 
 			tmp_gear_val = (int)script_math.CalcReducedScaleChangeNoLimit(
 				script_game.h_car_race[ ctrl_id ].engine_info.gear_max_speed_tbl[ tmp_count0 ] ,
-				(float)hd_ez_car_engine.H_TORQUE_CURB_RESO , km );
+				hd_ez_car_engine.H_TORQUE_CURB_RESO , km );
 			
 			if(tmp_gear_val < 0){
 				tmp_gear_val = 0;

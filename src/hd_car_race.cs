@@ -33,7 +33,7 @@ public void H_Car_Race_Init_All(){	// レース全体で走てる車のINIT
 	// Resets all 32 slots, whether in use or not. oval_round starts at -1 while oval_round_top
 	// starts at 0, so the first counted round has to raise it to 0 before it matches the top
 	// value.
-	for(int i=0; i<32; i++){
+	for(int i=0; i<(int)GameModeGame.H_CAR_RACE_CTRL.MAX; i++){
 	 script_game.h_car_race[i].disp_flg = false ;
 	 script_game.h_car_race[i].io_flg = false ;
 	 script_game.h_car_race[i].way_info.oval_times = 0 ;
@@ -177,7 +177,7 @@ public void	H_Car_Race_Pos_Set( int ctrl_id, int type, Vector3 pos , float rot){
 // Places a car at a start position and lets it settle. Every other car is switched off for the
 // duration and then switched back on, so only this car is simulated while it settles.
 int			i;
-bool[]		ca = new bool[32];
+bool[]		ca = new bool[(int)GameModeGame.H_CAR_RACE_CTRL.MAX];
 Vector3		h;
 
 	// The car is lifted 3.8 above the given point. All four wheel heights start there with zero
@@ -226,10 +226,10 @@ Vector3		h;
 	
 
 	// 車のリグッドの状態を連続補正する
-	for(i=0;i<32;i++){
+	for(i=0;i<(int)GameModeGame.H_CAR_RACE_CTRL.MAX;i++){
 		ca[i] = script_game.h_car_race[i].disp_flg;
 	}
-	for(i=0;i<32;i++){
+	for(i=0;i<(int)GameModeGame.H_CAR_RACE_CTRL.MAX;i++){
 		script_game.h_car_race[i].disp_flg = false;
 	}
 	script_game.h_car_race[ctrl_id].disp_flg = true;
@@ -238,7 +238,7 @@ Vector3		h;
 	script_car_race_camera.H_Car_Race_Camera_Change(ctrl_id);
 
 	// The engine steps run 32 times while only this car is active.
-	for(i=0;i<32;i++){
+	for(i=0;i<(int)hd_ez_car_engine.H_DIFFERENTIATION_INIT_START_LOOP.MAX;i++){
 script_hd_ez_car_engine.EzCarEngineMove1();
 script_hd_ez_car_engine.EzCarEngineMove2();
 script_hd_ez_car_engine.EzCarEngineMove3();
@@ -300,7 +300,7 @@ script_hd_ez_car_engine.EzCarEngineMove3();
 	}
 	
 	// 他の車のアクティブを戻す
-	for(i=0;i<32;i++){
+	for(i=0;i<(int)GameModeGame.H_CAR_RACE_CTRL.MAX;i++){
 		script_game.h_car_race[i].disp_flg = ca[i] ;
 	}
 

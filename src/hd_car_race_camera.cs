@@ -58,7 +58,7 @@ public class hd_car_race_camera : MonoBehaviour
 	/// must be 0..31.
 	/// </summary>
 	[HideInInspector]
-	public H_CAMERA_INFO[] h_camera_info = new H_CAMERA_INFO[32];
+	public H_CAMERA_INFO[] h_camera_info = new H_CAMERA_INFO[(int)GameModeGame.H_CAR_RACE_CTRL.MAX];
 
 	// 車ごと・カメラ視点ごとのパラメータ構造体
 	public struct H_CAR_RACE_CAMERA_TBL
@@ -119,7 +119,7 @@ public class hd_car_race_camera : MonoBehaviour
 
 		// Clears all 32 slots. view_mode_old = -1 makes the next Calc snap idast_y to its target
 		// instead of easing from 0.
-		for (i = 0; i < 32; i++)
+		for (i = 0; i < (int)GameModeGame.H_CAR_RACE_CTRL.MAX; i++)
 		{
 			h_camera_info[i].view_mode = 0;
 			h_camera_info[i].disp_flg = false;

@@ -54,7 +54,7 @@ public class hd_car_race_io : MonoBehaviour
 		}
 
 		float h_io_handle_controller_steer_limit_rate = this.script_math.CalcCurveRateChange(
-																10
+																(int)H_EL.MAX
 																,this.h_io_handle_controller_steer_limit
 																,this.h_io_handle_controller_steer_rate_change_lr
 																,this.h_io_handle_controller_steer_rate_change_center
@@ -66,7 +66,7 @@ public class hd_car_race_io : MonoBehaviour
 
 		//IO入力の制御したい値の補完
 		h_io_handle_controller_steer_limit_rate = this.script_math.CalcCurveRateChange(
-																10
+																(int)H_EL.MAX
 																,this.h_io_handle_controller_steer_limit
 																,this.h_io_handle_controller_steer_rate_change_lr
 																,this.h_io_handle_controller_steer_rate_change_center

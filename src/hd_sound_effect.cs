@@ -115,7 +115,7 @@ public class hd_sound_effect : MonoBehaviour {
 		script_game.h_car_race[ctrl_id].engine_info.rpm_sound_8191	=	(int)l_rpm_to_int + (int)h_sound_effect.engine.rpm_interpolat;
 
 		//ジャンプのスリップ時ＲＰＭダウン
-		script_game.h_car_race[ctrl_id].engine_info.rpm_sound_8191	-=	(int)((float)(script_game.h_car_race[ctrl_id].tiya_info.slip_rate) * 6600.0f);
+		script_game.h_car_race[ctrl_id].engine_info.rpm_sound_8191	-=	(int)(script_game.h_car_race[ctrl_id].tiya_info.slip_rate * 6600.0f);
 		//ドリフト時入力が変わると発生
 		float	l_drift_rate;
 

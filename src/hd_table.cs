@@ -59,11 +59,11 @@ class hd_table : MonoBehaviour
 		{
 			// gear_tbl and max_speed_tbl hold 5 entries each, so gear_max must stay at 5 or lower.
 			// A larger gear_max would let a caller index past the end of these arrays.
-			h_car_engine_tbl[i].gear_tbl = new float[5];
-			h_car_engine_tbl[i].max_speed_tbl = new float[5];
+			h_car_engine_tbl[i].gear_tbl = new float[(int)GameModeGame.H_CAR_ENGINE_GEAR.MAX];
+			h_car_engine_tbl[i].max_speed_tbl = new float[(int)GameModeGame.H_CAR_ENGINE_GEAR.MAX];
 			// The torque curve has 17 samples. Each one is divided by 29, so the peak of 28.8
 			// gives about 0.993 and the curve stays in the range 0 to 1.
-			h_car_engine_tbl[i].torque_curve_tbl = new float[17];
+			h_car_engine_tbl[i].torque_curve_tbl = new float[(int)GameModeGame.H_CAR_ENGINE_TORQUE_CURVE_TBL.MAX];
 		}
 		
 		
