@@ -24,14 +24,14 @@ public class GameModeRanking : MonoBehaviour {
 	private GameModeGame_UiSpeed	script_UiSpeed;
 	//OBJアドレス
 	private GameObject			obj_ui_root;
-	private GameObject[]		test_obj_xxx0 = new GameObject[10];			//テスト表示
-	private GameObject[]		test_obj_xxx0_VR = new GameObject[10];		//VRテスト表示
-	private GameObject[]		test_obj_xx0x = new GameObject[10];			//テスト表示
-	private GameObject[]		test_obj_xx0x_VR = new GameObject[10];		//VRテスト表示
-	private GameObject[]		test_obj_x0xx = new GameObject[10];			//テスト表示
-	private GameObject[]		test_obj_x0xx_VR = new GameObject[10];		//VRテスト表示
-	private GameObject[]		test_obj_0xxx = new GameObject[10];			//テスト表示
-	private GameObject[]		test_obj_0xxx_VR = new GameObject[10];		//VRテスト表示
+	private GameObject[]		test_obj_xxx0 = new GameObject[(int)DEF_RANKING_TBL.MAX];			//テスト表示
+	private GameObject[]		test_obj_xxx0_VR = new GameObject[(int)DEF_RANKING_TBL.MAX];		//VRテスト表示
+	private GameObject[]		test_obj_xx0x = new GameObject[(int)DEF_RANKING_TBL.MAX];			//テスト表示
+	private GameObject[]		test_obj_xx0x_VR = new GameObject[(int)DEF_RANKING_TBL.MAX];		//VRテスト表示
+	private GameObject[]		test_obj_x0xx = new GameObject[(int)DEF_RANKING_TBL.MAX];			//テスト表示
+	private GameObject[]		test_obj_x0xx_VR = new GameObject[(int)DEF_RANKING_TBL.MAX];		//VRテスト表示
+	private GameObject[]		test_obj_0xxx = new GameObject[(int)DEF_RANKING_TBL.MAX];			//テスト表示
+	private GameObject[]		test_obj_0xxx_VR = new GameObject[(int)DEF_RANKING_TBL.MAX];		//VRテスト表示
 	private GameObject			obj_title;									//タイトル表示
 	private GameObject			obj_title_VR;								//VRタイトル表示
 	private GameObject			obj_plate;									//σプレート表示
@@ -40,21 +40,21 @@ public class GameModeRanking : MonoBehaviour {
 	private GameObject			obj_ranking_moji_VR;						//VRランキング文字表示
 	private GameObject			obj_ranking_mark;							//ランキングマーク表示
 	private GameObject			obj_ranking_mark_VR;						//VRランキングマーク表示
-	private GameObject[]		obj_ranking = new GameObject[10];			//ランキングデフォ表示
-	private GameObject[]		obj_ranking_VR = new GameObject[10];		//VRランキングデフォ表示
+	private GameObject[]		obj_ranking = new GameObject[(int)DEF_RANKING_TBL.MAX];			//ランキングデフォ表示
+	private GameObject[]		obj_ranking_VR = new GameObject[(int)DEF_RANKING_TBL.MAX];		//VRランキングデフォ表示
 	//変数ちゃん==============
 	//本編
 	private int					ranking_in_rank = -1;							//今回のランキング順位表示用
-	private	RANKING_TBL[]		ranking_tbl			=new RANKING_TBL[10];		//ランキング動作時テーブル
-	private	RANKING_TBL[]		ranking_tbl_org		=new RANKING_TBL[10];		//ランキングチェック用テーブル
+	private	RANKING_TBL[]		ranking_tbl			=new RANKING_TBL[(int)DEF_RANKING_TBL.MAX];		//ランキング動作時テーブル
+	private	RANKING_TBL[]		ranking_tbl_org		=new RANKING_TBL[(int)DEF_RANKING_TBL.MAX];		//ランキングチェック用テーブル
 	/// <summary>
 	/// Written with the scores and checked on load; a stored value that differs makes the saved
 	/// scores be ignored.
 	/// </summary>
 	private int					card_edit_load_check_id = 673456;				//セーブデータ起動チェック用ID
 	//汎用
-	private	int[]				tmp_local_sort_id_tbl = new int[11];			//テンポラリソート用ＩＤテーブル
-	private	int[]				tmp_local_sort_score = new int[11];				//テンポラリソート用スコアテーブル
+	private	int[]				tmp_local_sort_id_tbl = new int[(int)DEF_RANKING_TBL.MAX+1];			//テンポラリソート用ＩＤテーブル
+	private	int[]				tmp_local_sort_score = new int[(int)DEF_RANKING_TBL.MAX+1];				//テンポラリソート用スコアテーブル
 
 	//=====================================================================================================================
 	void Awake(){
@@ -114,7 +114,7 @@ public class GameModeRanking : MonoBehaviour {
 		obj_ranking_mark	= (GameObject)Instantiate( Resources.Load( "Prefabs/OBJ_SpriteRankinkMark" ) , new Vector3(0,0,0) , Quaternion.Euler( 0, 0, 0 ));
 		if(script_game.dive_camera_use_flg==true)obj_ranking_mark_VR	= (GameObject)Instantiate( Resources.Load( "Prefabs/OBJ_SpriteRankinkMark" ) , new Vector3(0,0,0) , Quaternion.Euler( 0, 0, 0 ));
 		//--- スコアテスト表示 ---
-		for(int tmp_local_seq=0;tmp_local_seq<10;tmp_local_seq++){
+		for(int tmp_local_seq=0;tmp_local_seq<(int)DEF_RANKING_TBL.MAX;tmp_local_seq++){
 			test_obj_xxx0[tmp_local_seq]	= (GameObject)Instantiate( Resources.Load( "Prefabs/OBJ_SpriteSuji" ) , new Vector3(0,0,0) , Quaternion.Euler( 0, 0, 0 ));
 			test_obj_xxx0[tmp_local_seq].name = "ranking_xxx0_"+tmp_local_seq;
 			if(script_game.dive_camera_use_flg==true){
@@ -179,7 +179,7 @@ public class GameModeRanking : MonoBehaviour {
 		}
 
 		//スコア
-		for(int i=0;i<10;i++){
+		for(int i=0;i<(int)DEF_RANKING_TBL.MAX;i++){
 			if(script_game.dive_camera_use_flg==false){
 				// Rows are 55 units apart from y 240 down, so row 0 is at 240 and row 9 at -255.
 				test_obj_xxx0[i].transform.position	= new Vector3( 100 * obj_ui_root.transform.localScale.x , (240-(i*55)) * obj_ui_root.transform.localScale.y , 0 );
@@ -208,7 +208,7 @@ public class GameModeRanking : MonoBehaviour {
 		}
 
 		//順位表示
-		for(int i=0;i<10;i++){
+		for(int i=0;i<(int)DEF_RANKING_TBL.MAX;i++){
 			string		tmp_local_name;		//テンポラリ（プレハブ名管理変数）
 			//----リソース名設定-----------------------
 			tmp_local_name = "Prefabs/OBJ_SpriteRanking_"+(i);
@@ -221,7 +221,7 @@ public class GameModeRanking : MonoBehaviour {
 		yield return 0;	//オブジェクトが生成される前にここにくることがあるので１フレーム待機する
 
 		//位置設定
-		for(int i=0;i<10;i++){
+		for(int i=0;i<(int)DEF_RANKING_TBL.MAX;i++){
 			if(script_game.dive_camera_use_flg==false){
 				obj_ranking[i].transform.position	= new Vector3( (-114) * obj_ui_root.transform.localScale.x , (240-(i*55)) * obj_ui_root.transform.localScale.y , 0 );
 			}else{
@@ -231,7 +231,7 @@ public class GameModeRanking : MonoBehaviour {
 		}
 
 		//スコアテスト表示
-		for(int i=0;i<10;i++){
+		for(int i=0;i<(int)DEF_RANKING_TBL.MAX;i++){
 			UISprite		tmp_local_sprite_xxx0	= test_obj_xxx0[i].transform.GetComponent<UISprite>();
 			UISprite		tmp_local_sprite_xx0x	= test_obj_xx0x[i].transform.GetComponent<UISprite>();
 			UISprite		tmp_local_sprite_x0xx	= test_obj_x0xx[i].transform.GetComponent<UISprite>();
@@ -324,7 +324,7 @@ public class GameModeRanking : MonoBehaviour {
 			Destroy(obj_ranking_mark_VR);
 		}
 		//テスト表示
-		for(int i=0;i<10;i++){
+		for(int i=0;i<(int)DEF_RANKING_TBL.MAX;i++){
 			if(test_obj_xxx0[i]!=null){
 				Destroy(test_obj_xxx0[i]);
 			}
@@ -495,16 +495,16 @@ public class GameModeRanking : MonoBehaviour {
 		//セーブデータ作成 (起動チェック)
 		PlayerPrefs.SetInt( "BurguerRunnerSaveData_LoadCheckId" , card_edit_load_check_id);
 		//ランキングテーブル
-		PlayerPrefs.SetInt("BurguerRunnerSaveData_RankingTable0" , RankingTableGet((int)0) );
-		PlayerPrefs.SetInt("BurguerRunnerSaveData_RankingTable1" , RankingTableGet((int)1) );
-		PlayerPrefs.SetInt("BurguerRunnerSaveData_RankingTable2" , RankingTableGet((int)2) );
-		PlayerPrefs.SetInt("BurguerRunnerSaveData_RankingTable3" , RankingTableGet((int)3) );
-		PlayerPrefs.SetInt("BurguerRunnerSaveData_RankingTable4" , RankingTableGet((int)4) );
-		PlayerPrefs.SetInt("BurguerRunnerSaveData_RankingTable5" , RankingTableGet((int)5) );
-		PlayerPrefs.SetInt("BurguerRunnerSaveData_RankingTable6" , RankingTableGet((int)6) );
-		PlayerPrefs.SetInt("BurguerRunnerSaveData_RankingTable7" , RankingTableGet((int)7) );
-		PlayerPrefs.SetInt("BurguerRunnerSaveData_RankingTable8" , RankingTableGet((int)8) );
-		PlayerPrefs.SetInt("BurguerRunnerSaveData_RankingTable9" , RankingTableGet((int)9) );
+		PlayerPrefs.SetInt("BurguerRunnerSaveData_RankingTable0" , RankingTableGet(0) );
+		PlayerPrefs.SetInt("BurguerRunnerSaveData_RankingTable1" , RankingTableGet(1) );
+		PlayerPrefs.SetInt("BurguerRunnerSaveData_RankingTable2" , RankingTableGet(2) );
+		PlayerPrefs.SetInt("BurguerRunnerSaveData_RankingTable3" , RankingTableGet(3) );
+		PlayerPrefs.SetInt("BurguerRunnerSaveData_RankingTable4" , RankingTableGet(4) );
+		PlayerPrefs.SetInt("BurguerRunnerSaveData_RankingTable5" , RankingTableGet(5) );
+		PlayerPrefs.SetInt("BurguerRunnerSaveData_RankingTable6" , RankingTableGet(6) );
+		PlayerPrefs.SetInt("BurguerRunnerSaveData_RankingTable7" , RankingTableGet(7) );
+		PlayerPrefs.SetInt("BurguerRunnerSaveData_RankingTable8" , RankingTableGet(8) );
+		PlayerPrefs.SetInt("BurguerRunnerSaveData_RankingTable9" , RankingTableGet(9) );
 	}
 
 	//--------------------------------------------------------------------------------------------
@@ -517,25 +517,25 @@ public class GameModeRanking : MonoBehaviour {
 			//データが読み込まれた時点では、一応保存されていたデータです
 			int		tmp_local_id;						//保存文字チェック
 			tmp_local_id = PlayerPrefs.GetInt("BurguerRunnerSaveData_RankingTable0");
-			RankingTableSet((int)0,tmp_local_id);
+			RankingTableSet(0,tmp_local_id);
 			tmp_local_id = PlayerPrefs.GetInt("BurguerRunnerSaveData_RankingTable1");
-			RankingTableSet((int)1,tmp_local_id);
+			RankingTableSet(1,tmp_local_id);
 			tmp_local_id = PlayerPrefs.GetInt("BurguerRunnerSaveData_RankingTable2");
-			RankingTableSet((int)2,tmp_local_id);
+			RankingTableSet(2,tmp_local_id);
 			tmp_local_id = PlayerPrefs.GetInt("BurguerRunnerSaveData_RankingTable3");
-			RankingTableSet((int)3,tmp_local_id);
+			RankingTableSet(3,tmp_local_id);
 			tmp_local_id = PlayerPrefs.GetInt("BurguerRunnerSaveData_RankingTable4");
-			RankingTableSet((int)4,tmp_local_id);
+			RankingTableSet(4,tmp_local_id);
 			tmp_local_id = PlayerPrefs.GetInt("BurguerRunnerSaveData_RankingTable5");
-			RankingTableSet((int)5,tmp_local_id);
+			RankingTableSet(5,tmp_local_id);
 			tmp_local_id = PlayerPrefs.GetInt("BurguerRunnerSaveData_RankingTable6");
-			RankingTableSet((int)6,tmp_local_id);
+			RankingTableSet(6,tmp_local_id);
 			tmp_local_id = PlayerPrefs.GetInt("BurguerRunnerSaveData_RankingTable7");
-			RankingTableSet((int)7,tmp_local_id);
+			RankingTableSet(7,tmp_local_id);
 			tmp_local_id = PlayerPrefs.GetInt("BurguerRunnerSaveData_RankingTable8");
-			RankingTableSet((int)8,tmp_local_id);
+			RankingTableSet(8,tmp_local_id);
 			tmp_local_id = PlayerPrefs.GetInt("BurguerRunnerSaveData_RankingTable9");
-			RankingTableSet((int)9,tmp_local_id);
+			RankingTableSet(9,tmp_local_id);
 		}else{
 			//データが読み込まれた時点では、一度も保存されていません
 		}

@@ -63,11 +63,11 @@ public class GameModeStandSelect : MonoBehaviour
 			// Waits one frame after instantiating before the sprite names and rects are set.
 			yield return 0;
 
-			UISprite tmp_local_stripe_setumei = obj_setumei.transform.GetComponent<UISprite>();
+			UISprite tmp_local_sprite_setumei = obj_setumei.transform.GetComponent<UISprite>();
 			if(Application.systemLanguage == SystemLanguage.Japanese){
-				tmp_local_stripe_setumei.spriteName = "setumei_JP";
+				tmp_local_sprite_setumei.spriteName = "setumei_JP";
 			}else{
-				tmp_local_stripe_setumei.spriteName = "setumei_EN";
+				tmp_local_sprite_setumei.spriteName = "setumei_EN";
 			}
 
 			UIRect rect_setumei = obj_setumei.transform.GetComponent<UIRect>();
