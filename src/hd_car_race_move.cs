@@ -303,11 +303,11 @@ public class hd_car_race_move : MonoBehaviour
 
 
 		//速度が低くなると、ドリフトのえぐさを減らす
-		float speed_tmp2 = script_math.CalcSpeedChangeRate(script_game.h_car_race[ctrl_id].shassi_info.speed_km_answer,40,20);
+		float speed_change_rate = script_math.CalcSpeedChangeRate(script_game.h_car_race[ctrl_id].shassi_info.speed_km_answer,40,20);
 
 		// Scales drift_rate by a speed-based rate from CalcSpeedChangeRate with 40 and 20. The
 		// result is then capped at 1.
-		script_game.h_car_race[ctrl_id].shassi_info.drift_rate *= speed_tmp2;
+		script_game.h_car_race[ctrl_id].shassi_info.drift_rate *= speed_change_rate;
 
 
 

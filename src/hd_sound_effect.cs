@@ -222,11 +222,11 @@ public class hd_sound_effect : MonoBehaviour {
 
 		if(script_game.h_car_race[ctrl_id].engine_info.io_brake_usually_rate > 0.2f){
 
-			float wtsx = l_kmhsp;
+			float brake_volume = l_kmhsp;
 
-			if( wtsx > 0.58f) wtsx = 0.58f;
+			if( brake_volume > 0.58f) brake_volume = 0.58f;
 
-			script_AudioSeBrake.Volume( wtsx );
+			script_AudioSeBrake.Volume( brake_volume );
 		}
 		else{
 			script_AudioSeBrake.Volume(0);
