@@ -20,15 +20,10 @@ public class hd_car_engine : MonoBehaviour {
 	// Init.
 	//-------------------
 	private void Awake(){
-		// 1
 		script_game = GameObject.Find ("ScriptGame").GetComponent<GameModeGame>();
-		// 2
 		script_math = Camera.mainCamera.GetComponent<Math>();
-		// 3
 		script_ez_car_higher_info = Camera.mainCamera.GetComponent<hd_ez_car_higher_info>();
-		// 4
 		script_table = Camera.mainCamera.GetComponent<hd_table>();
-		// 5
 		script_hd_ez_car_engine = Camera.mainCamera.GetComponent<hd_ez_car_engine>();
 	}
 	
@@ -40,13 +35,10 @@ public class hd_car_engine : MonoBehaviour {
 	// Sets up the engine info of a car from the engine table.
 	//-------------------
 	public void H_Car_Engine_Info_Set( int ctrl_id , int engine_id ){
-		// 1
 		script_ez_car_higher_info.EzCarHigherInfoTotalGearAccelerationRateSet( ctrl_id , script_table.h_car_engine_tbl[engine_id].total_gear_acceleration_rate );
 		
-		// 2
 		script_ez_car_higher_info.EzCarHigherInfoTotalSpeedMaxRateSet( ctrl_id , script_table.h_car_engine_tbl[engine_id].total_speed_max_rate );
 
-		// 3
 		float tmp_speed_scale = ( script_game.h_car_race[ ctrl_id ].engine_info.atmt_scale * script_game.h_car_race[ ctrl_id ].control_info.total_speed_max_rate );
 
 		Debug.Log ("▲script_game.h_car_race[ ctrl_id ].engine_info.atmt_scale = " + script_game.h_car_race[ ctrl_id ].engine_info.atmt_scale );
@@ -64,35 +56,27 @@ public class hd_car_engine : MonoBehaviour {
 			script_game.h_car_race[ ctrl_id ].engine_info.gear_max_speed_tbl[i]		 = script_table.h_car_engine_tbl[engine_id].max_speed_tbl[i] * tmp_speed_scale;
 		}
 
-		// 4
 		for(int i = 0 ; i < hd_ez_car_engine.H_TORQUE_CURB_RESO ; ++i ){
 			script_game.h_car_race[ ctrl_id ].engine_info.torque_curve_tbl[i] = script_table.h_car_engine_tbl[ engine_id ].torque_curve_tbl[i];
 		}
 
-		// 5
 		script_ez_car_higher_info.EzCarHigherInfoDriftAngleSet( ctrl_id , script_table.h_car_engine_tbl[ engine_id ].drift_angle );
 		script_ez_car_higher_info.EzCarHigherInfoHandleRateSet( ctrl_id , script_table.h_car_engine_tbl[ engine_id ].handle_rate );
 		
-		// 6
 		script_game.h_car_race[ ctrl_id ].control_info.camera_rate = 0.0f;
 		
 		script_ez_car_higher_info.EzCarHigherInfoDriftReturnRateSet(ctrl_id,script_table.h_car_engine_tbl[ engine_id ].drift_return_rate);
 		script_ez_car_higher_info.EzCarHigherInfoDriftReverberationRateSet(ctrl_id,script_table.h_car_engine_tbl[ engine_id ].drift_reverberation_rate);
 		
-		// 13
 		script_game.h_car_race[ ctrl_id ].control_info.speed_km_max = 
 			script_table.h_car_engine_tbl[ engine_id ].speed_km_max * tmp_speed_scale;
 		
-		// 20
 		script_game.h_car_race[ ctrl_id ].engine_info.torque_curve_id = 0;
 		
-		// 23
 		script_game.h_car_race[ ctrl_id ].shassi_info.speed_km_gear_rate = 0.0f;
 		
-		// 93
 		script_game.h_car_race[ ctrl_id ].engine_info.rpm_needle = 0.0f;
 
-		// 97
 		script_game.h_car_race[ ctrl_id ].control_info.speed_arrival_time_rate 
 			= script_game.h_car_race[ ctrl_id ].engine_info.gear_tbl[ 0 ];
 	}
@@ -148,26 +132,21 @@ public class hd_car_engine : MonoBehaviour {
 	// Calculate the rpm from the current speed
 	//--------------------
 	public void H_Car_Engine_Rpm_Calc( int ctrl_id ){
-		// 1
 		float tmp_base_time = script_game.h_car_race[ ctrl_id ].shassi_info.base_time;
 		// In neutral the mode-based rise and fall and the band clamp are skipped, so only the 0..1
 		// clamp below limits the needle.
 		if(!script_game.h_car_race[ ctrl_id ].engine_info.gear_neutral_flg){
 			if( script_game.h_car_race[ ctrl_id ].engine_info.mode == 0 ){
-				// 1-1
 				script_game.h_car_race[ ctrl_id ].engine_info.rpm_needle -= ( 
 					script_game.h_car_race[ ctrl_id ].engine_info.rpm_needle / 50.0f );
 			}else if( script_game.h_car_race[ ctrl_id ].engine_info.mode == 1 ){
-				// 1-2
 				script_game.h_car_race[ ctrl_id ].engine_info.rpm_needle += 
 					H_CAR_ENGINE_RPM_ADD_ACCEL * tmp_base_time;
 			}else if( script_game.h_car_race[ ctrl_id ].engine_info.mode == 2 ){
-				// 1-3
 				script_game.h_car_race[ ctrl_id ].engine_info.rpm_needle -= 
 					H_CAR_ENGINE_RPM_ADD_BRAKE * tmp_base_time;
 			}
 			
-			// 2
 			float tmp_gear_neutral_rate = 0.31f;
 			// The needle is held within a band just under the gear's speed ratio: no higher than
 			// the ratio and no lower than the ratio minus 0.31. For example, with a ratio of 0.8
@@ -183,14 +162,12 @@ public class hd_car_engine : MonoBehaviour {
 			}
 		}
 
-		// 3
 		if( script_game.h_car_race[ ctrl_id ].engine_info.rpm_needle < 0.0f ){
 			script_game.h_car_race[ ctrl_id ].engine_info.rpm_needle = 0.0f;
 		}else if( script_game.h_car_race[ ctrl_id ].engine_info.rpm_needle > 1.0f ){
 			script_game.h_car_race[ ctrl_id ].engine_info.rpm_needle = 1.0f;
 		}
 		
-		// 3
 		float[] tmp_red_zone_add = new float[ 8 ];
 		tmp_red_zone_add[ 0 ] = 0.09f;
 		tmp_red_zone_add[ 1 ] = -0.09f;
@@ -265,7 +242,6 @@ public class hd_car_engine : MonoBehaviour {
 			tmp_rpm_needle_sound , 
 			tmp_rpm_needle_sound_resist * script_game.h_car_race[ ctrl_id ].shassi_info.base_time );
 		
-		// 4
 		int tmp_gear_cur = H_Car_Engine_Gear_Get( ctrl_id );
 		// Recomputes speed_km_gear_rate and torque_curve_id for the current gear, so the next
 		// call's band clamp and the next torque lookup both use values from this frame.
@@ -276,7 +252,6 @@ public class hd_car_engine : MonoBehaviour {
 	// Get the current table index from the current movement amount
 	//--------------------
 	private int H_Car_Engine_T_Tbl_Cur_Calc( int ctrl_id , int gear_now ){
-		// 1
 		float tmp_length_now_theory_gear_max = 
 			script_math.CalcLength_2_SpeedGet(
 				Mathf.Abs( script_game.h_car_race[ ctrl_id ].shassi_info.speed_length_answer ) * 0.1f , 
@@ -308,7 +283,6 @@ public class hd_car_engine : MonoBehaviour {
 		return script_game.h_car_race[ ctrl_id ].engine_info.torque_curve_id;
 	}
 	private int H_Car_Engine_T_Tbl_Cur_Calc_Automatic( int ctrl_id , int gear_now , int now ){
-		// 1
 		int rtn = 0;
 		float tmp_speed_now_theory_km_max = script_game.h_car_race[ ctrl_id ].engine_info.gear_max_speed_tbl[ gear_now ];
 		// When rating a gear other than the one engaged, and the engaged gear is above 1, that
@@ -345,7 +319,6 @@ public class hd_car_engine : MonoBehaviour {
 	// Calculate the gear from the current speed
 	//--------------------
 	public void H_Car_Engine_Gear_Auto( int ctrl_id ){
-		// 1
 		int tmp_count0;
 		int tmp_gear_val;
 		int tmp_gear_val_now = 0;
@@ -367,7 +340,6 @@ public class hd_car_engine : MonoBehaviour {
 	// Get the gear for a speed in km/h
 	//--------------------
 	public int H_Car_Engine_Km_To_Gear_Get( int ctrl_id , float km ){
-		// 1
 		int tmp_count0;
 		int tmp_gear_val;
 		int tmp_gear_val_now = 0;
@@ -407,14 +379,12 @@ public class hd_car_engine : MonoBehaviour {
 				1.0f , 
 				(int)script_hd_ez_car_engine.H_FRAME_RATE ) * 0.1f;
 		
-		// 1
 		script_game.h_car_race[ ctrl_id ].shassi_info.speed_length += 
 			( tmp_now_speed_len - script_game.h_car_race[ ctrl_id ].shassi_info.speed_length )
 				* 
 				( script_game.h_car_race[ ctrl_id ].control_info.speed_arrival_time_rate * script_game.h_car_race[ ctrl_id ].engine_info.io_accel_rate ) * tmp_torque
 					* script_game.FpsRateGet();
 		
-		// 2
 		script_game.h_car_race[ ctrl_id ].engine_info.mode = 1;
 	}
 	//-------------------
@@ -423,7 +393,6 @@ public class hd_car_engine : MonoBehaviour {
 		
 		float tmp_now_speed_len = script_math.CalcSpeed_2_LengthGet( script_game.h_car_race[ ctrl_id ].control_info.speed_now_theory_km_max , 1.0f , (int)script_hd_ez_car_engine.H_FRAME_RATE ) * 0.1f;
 		
-		// 1
 		script_game.h_car_race[ ctrl_id ].shassi_info.speed_length -= 
 			( tmp_now_speed_len - script_game.h_car_race[ ctrl_id ].shassi_info.speed_length ) * 
 				( script_game.h_car_race[ ctrl_id ].control_info.speed_arrival_time_rate * script_game.h_car_race[ ctrl_id ].engine_info.io_accel_rate ) * tmp_torque
@@ -432,7 +401,6 @@ public class hd_car_engine : MonoBehaviour {
 			script_game.h_car_race[ ctrl_id ].shassi_info.speed_length = -1.5f * script_game.FpsRateGet();
 		}
 		
-		// 2
 		script_game.h_car_race[ ctrl_id ].engine_info.mode = 1;
 	}
 	
@@ -445,7 +413,6 @@ public class hd_car_engine : MonoBehaviour {
 			//---
 		}else{
 
-			// 1
 			float tmp_deceleration_speed_len = script_math.CalcSpeed_2_LengthGet( deceleration_speed , 1.0f , (int)script_hd_ez_car_engine.H_FRAME_RATE ) * 0.1f;
 			// The brake step moves the speed toward zero from either side. If the speed is within
 			// one step of zero it is set to zero instead of overshooting.
@@ -463,7 +430,6 @@ public class hd_car_engine : MonoBehaviour {
 					script_game.h_car_race[ ctrl_id ].shassi_info.speed_length = 0.0f;
 				}
 				
-				// 2
 				script_game.h_car_race[ ctrl_id ].engine_info.mode = 2;
 		}
 	}
@@ -472,10 +438,8 @@ public class hd_car_engine : MonoBehaviour {
 	// Clutch
 	//--------------------
 	public void H_Car_Engine_Clutch( int ctrl_id ){
-		// 1
 		float tmp_len = script_math.CalcSpeed_2_LengthGet( script_game.H_CAR_ENGINE_CLUTCH_RESISTANCE_COEFFICIENT_KM , 1.0f , (int)script_hd_ez_car_engine.H_FRAME_RATE ) * 0.1f;
 		
-		// 2
 		if( script_game.h_car_race[ ctrl_id ].shassi_info.speed_length < -tmp_len * script_game.h_car_race[ ctrl_id ].shassi_info.base_time ){
 			script_game.h_car_race[ ctrl_id ].shassi_info.speed_length += tmp_len * script_game.h_car_race[ ctrl_id ].shassi_info.base_time;
 		}else if( script_game.h_car_race[ ctrl_id ].shassi_info.speed_length > tmp_len * script_game.h_car_race[ ctrl_id ].shassi_info.base_time ){
@@ -494,10 +458,8 @@ public class hd_car_engine : MonoBehaviour {
 	// Engine brake
 	//--------------------
 	public void H_Car_Engine_E_Brake( int ctrl_id ){
-		// 1
 		float tmp_len = script_math.CalcSpeed_2_LengthGet( script_game.H_CAR_ENGINE_E_BRAKE_RESISTANCE_COEFFICIENT_KM , 
 		                                                  1.0f , (int)script_hd_ez_car_engine.H_FRAME_RATE ) * 0.1f;
-		// 3
 		script_game.h_car_race[ ctrl_id ].shassi_info.speed_length -= tmp_len * script_game.h_car_race[ ctrl_id ].shassi_info.base_time;
 	}
 	
