@@ -3,8 +3,8 @@ using UnityEngine;
 
 public class GameModeGame : MonoBehaviour
 {
-    private bool tmp_gyaku_break_once_flg;
-    private bool tmp_gyaku_break_ok_flg;
+    private bool gyaku_break_once_flg;
+    private bool gyaku_break_ok_flg;
 
     public float UNITY_SCALE = 1f;
 
@@ -824,8 +824,8 @@ public class GameModeGame : MonoBehaviour
 
 
         float test_handle = 0;
-        tmp_gyaku_break_once_flg = false;
-        tmp_gyaku_break_ok_flg = false;
+        gyaku_break_once_flg = false;
+        gyaku_break_ok_flg = false;
 
         GameObject obj_tire_0;
         GameObject obj_tire_1;
@@ -1008,15 +1008,15 @@ public class GameModeGame : MonoBehaviour
                     //正しい走行時なら
                     if (tmp_local_pos.x > 800)
                     {
-                        tmp_gyaku_break_ok_flg = true;
+                        gyaku_break_ok_flg = true;
                     }
 
                     //逆走っぽいとき
-                    if (tmp_gyaku_break_ok_flg == false)
+                    if (gyaku_break_ok_flg == false)
                     {
                         // Reaching x 292 in the box before ever passing x 800 is treated as
                         // wrong-way driving. It fires at most once per run.
-                        if (tmp_local_pos.x > 292 && tmp_gyaku_break_once_flg == false)
+                        if (tmp_local_pos.x > 292 && gyaku_break_once_flg == false)
                         {
                             // The wrong-way penalty shortens the slot to 3 frames so all parts fly
                             // off in quick succession. break_parts_flg is cleared first so this
@@ -1024,11 +1024,11 @@ public class GameModeGame : MonoBehaviour
                             // of being ignored.
                             break_parts_wait_flame_max = 2;
                             break_parts_flg = false;
-                            // This call must come before tmp_gyaku_break_once_flg is set, because
+                            // This call must come before gyaku_break_once_flg is set, because
                             // BreakPartsFlgOn ignores every request once that flag is true. 16 is
                             // larger than the part count, so the car always retires.
                             BreakPartsFlgOn(16);
-                            tmp_gyaku_break_once_flg = true;
+                            gyaku_break_once_flg = true;
                         }
                     }
                 }
@@ -1927,7 +1927,7 @@ public class GameModeGame : MonoBehaviour
         // Requests are dropped while a sequence is still running, and dropped for the rest of the
         // run once the wrong-way break has fired. That way a bump cannot restart the count or
         // change break_parts_kazu partway through.
-        if (tmp_gyaku_break_once_flg == false)
+        if (gyaku_break_once_flg == false)
         {
             if (break_parts_flg == false)
             {

@@ -22,7 +22,7 @@ public class GameModeGame_GameOver : MonoBehaviour {
 
     private int progress_id;
     private float ball_power;
-    private float ready_wait_time;
+    private float game_over_wait_time;
     private bool game_over_disp_end_flg;
 
     public GameModeGame_GameOver(){
@@ -51,7 +51,7 @@ public class GameModeGame_GameOver : MonoBehaviour {
         ball_pos_y = 500f;
         ball_power_max = -90f;
 
-		ready_wait_time = 0;
+		game_over_wait_time = 0;
 	}
 
     public bool GameOverDispEndFlg()
@@ -76,8 +76,7 @@ public class GameModeGame_GameOver : MonoBehaviour {
 
         UIRect tmp_local_rect_game_over = obj_game_over.transform.GetComponent<UIRect>();
         UIRect tmp_local_rect_game_over_VR = obj_game_over_VR.transform.GetComponent<UIRect>();
-        float tmp_ready_scale_x = 1f;
-        float tmp_go_scale = 1.6f;
+        float tmp_game_over_scale_x = 1f;
 
         this.game_over_disp_end_flg = false;
 
@@ -108,8 +107,8 @@ public class GameModeGame_GameOver : MonoBehaviour {
             }
             else if (progress_id == 1)
             {
-                ready_wait_time = ready_wait_time + Time.deltaTime;
-                if (ready_wait_time > 1f)
+                game_over_wait_time = game_over_wait_time + Time.deltaTime;
+                if (game_over_wait_time > 1f)
                 {
                     progress_id = progress_id + 1;
                 }
@@ -117,11 +116,11 @@ public class GameModeGame_GameOver : MonoBehaviour {
             else if (progress_id == 2)
             {
 				//GAME OVER → 横縮小
-                tmp_ready_scale_x = tmp_ready_scale_x - Time.deltaTime * 4f;
+                tmp_game_over_scale_x = tmp_game_over_scale_x - Time.deltaTime * 4f;
 
-                if (tmp_ready_scale_x < 0.01f)
+                if (tmp_game_over_scale_x < 0.01f)
                 {
-                    tmp_ready_scale_x = 0.01f;
+                    tmp_game_over_scale_x = 0.01f;
 
                     obj_game_over.SetActive(false);
 
@@ -144,15 +143,15 @@ public class GameModeGame_GameOver : MonoBehaviour {
             if (script_game.dive_camera_use_flg == false)
             {
                 // The x offset keeps the 434-wide banner centred while its width shrinks.
-                tmp_local_rect_game_over.SetRect(-217f + 434f * (1f - tmp_ready_scale_x) * 0.5f, ball_pos_y, 434f * tmp_ready_scale_x, 69f);
+                tmp_local_rect_game_over.SetRect(-217f + 434f * (1f - tmp_game_over_scale_x) * 0.5f, ball_pos_y, 434f * tmp_game_over_scale_x, 69f);
             }
 			//VR
 			else
             {
                 // The headset copies sit a quarter of the screen width to each side, the same as
                 // in the countdown.
-                tmp_local_rect_game_over.SetRect(-217f + 434f * (1f - tmp_ready_scale_x) * 0.5f + Screen.width * 0.5f * 0.5f, ball_pos_y, 434f * tmp_ready_scale_x, 69f);
-                tmp_local_rect_game_over_VR.SetRect(-217f + 434f * (1f - tmp_ready_scale_x) * 0.5f - Screen.width * 0.5f * 0.5f, ball_pos_y, 434f * tmp_ready_scale_x, 69f);
+                tmp_local_rect_game_over.SetRect(-217f + 434f * (1f - tmp_game_over_scale_x) * 0.5f + Screen.width * 0.5f * 0.5f, ball_pos_y, 434f * tmp_game_over_scale_x, 69f);
+                tmp_local_rect_game_over_VR.SetRect(-217f + 434f * (1f - tmp_game_over_scale_x) * 0.5f - Screen.width * 0.5f * 0.5f, ball_pos_y, 434f * tmp_game_over_scale_x, 69f);
             }
 
             yield return 0;

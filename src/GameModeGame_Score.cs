@@ -47,30 +47,30 @@ public class GameModeGame_Score : MonoBehaviour {
 		obj_score_suji_0xxx_VR = obj_ui_root.transform.FindChild ("SpriteScoreSuji_0xxx_VR").gameObject;
 		
 		
-		tmp_local_sprite_score = obj_score.transform.GetComponent<UISprite>();
-		tmp_local_sprite_num_xxx0 = obj_score_suji_xxx0.transform.GetComponent<UISprite>();
-		tmp_local_sprite_num_xx0x = obj_score_suji_xx0x.transform.GetComponent<UISprite>();
-		tmp_local_sprite_num_x0xx = obj_score_suji_x0xx.transform.GetComponent<UISprite>();
-		tmp_local_sprite_num_0xxx = obj_score_suji_0xxx.transform.GetComponent<UISprite>();
+		sprite_score = obj_score.transform.GetComponent<UISprite>();
+		sprite_num_xxx0 = obj_score_suji_xxx0.transform.GetComponent<UISprite>();
+		sprite_num_xx0x = obj_score_suji_xx0x.transform.GetComponent<UISprite>();
+		sprite_num_x0xx = obj_score_suji_x0xx.transform.GetComponent<UISprite>();
+		sprite_num_0xxx = obj_score_suji_0xxx.transform.GetComponent<UISprite>();
 		
-		tmp_local_sprite_score_VR = obj_score_VR.transform.GetComponent<UISprite>();
-		tmp_local_sprite_num_xxx0_VR = obj_score_suji_xxx0_VR.transform.GetComponent<UISprite>();
-		tmp_local_sprite_num_xx0x_VR = obj_score_suji_xx0x_VR.transform.GetComponent<UISprite>();
-		tmp_local_sprite_num_x0xx_VR = obj_score_suji_x0xx_VR.transform.GetComponent<UISprite>();
-		tmp_local_sprite_num_0xxx_VR = obj_score_suji_0xxx_VR.transform.GetComponent<UISprite>();
+		sprite_score_VR = obj_score_VR.transform.GetComponent<UISprite>();
+		sprite_num_xxx0_VR = obj_score_suji_xxx0_VR.transform.GetComponent<UISprite>();
+		sprite_num_xx0x_VR = obj_score_suji_xx0x_VR.transform.GetComponent<UISprite>();
+		sprite_num_x0xx_VR = obj_score_suji_x0xx_VR.transform.GetComponent<UISprite>();
+		sprite_num_0xxx_VR = obj_score_suji_0xxx_VR.transform.GetComponent<UISprite>();
 		
 		
 		// The digit sprites are filled before the objects are hidden below, so they already show a
 		// value on first reveal. At this point score still holds its default of 0.
-		NumCh (TimeSub (4,4, score) , tmp_local_sprite_num_xxx0);
-		NumCh (TimeSub (4,3, score) , tmp_local_sprite_num_xx0x);
-		NumCh (TimeSub (4,2, score) , tmp_local_sprite_num_x0xx);
-		NumCh (TimeSub (4,1, score) , tmp_local_sprite_num_0xxx);
+		NumCh (TimeSub (4,4, score) , sprite_num_xxx0);
+		NumCh (TimeSub (4,3, score) , sprite_num_xx0x);
+		NumCh (TimeSub (4,2, score) , sprite_num_x0xx);
+		NumCh (TimeSub (4,1, score) , sprite_num_0xxx);
 		
-		NumCh (TimeSub (4,4, score) , tmp_local_sprite_num_xxx0_VR);
-		NumCh (TimeSub (4,3, score) , tmp_local_sprite_num_xx0x_VR);
-		NumCh (TimeSub (4,2, score) , tmp_local_sprite_num_x0xx_VR);
-		NumCh (TimeSub (4,1, score) , tmp_local_sprite_num_0xxx_VR);
+		NumCh (TimeSub (4,4, score) , sprite_num_xxx0_VR);
+		NumCh (TimeSub (4,3, score) , sprite_num_xx0x_VR);
+		NumCh (TimeSub (4,2, score) , sprite_num_x0xx_VR);
+		NumCh (TimeSub (4,1, score) , sprite_num_0xxx_VR);
 		
 		obj_score.SetActive (false);
 		obj_score_suji_xxx0.SetActive (false);
@@ -84,15 +84,15 @@ public class GameModeGame_Score : MonoBehaviour {
 		obj_score_suji_x0xx_VR.SetActive (false);
 		obj_score_suji_0xxx_VR.SetActive (false);
 		
-		tmp_local_sprite_num_xxx0 = obj_score_suji_xxx0.transform.GetComponent<UISprite>();
-		tmp_local_sprite_num_xx0x = obj_score_suji_xx0x.transform.GetComponent<UISprite>();
-		tmp_local_sprite_num_x0xx = obj_score_suji_x0xx.transform.GetComponent<UISprite>();
-		tmp_local_sprite_num_0xxx = obj_score_suji_0xxx.transform.GetComponent<UISprite>();
+		sprite_num_xxx0 = obj_score_suji_xxx0.transform.GetComponent<UISprite>();
+		sprite_num_xx0x = obj_score_suji_xx0x.transform.GetComponent<UISprite>();
+		sprite_num_x0xx = obj_score_suji_x0xx.transform.GetComponent<UISprite>();
+		sprite_num_0xxx = obj_score_suji_0xxx.transform.GetComponent<UISprite>();
 		
-		tmp_local_sprite_num_xxx0_VR = obj_score_suji_xxx0_VR.transform.GetComponent<UISprite>();
-		tmp_local_sprite_num_xx0x_VR = obj_score_suji_xx0x_VR.transform.GetComponent<UISprite>();
-		tmp_local_sprite_num_x0xx_VR = obj_score_suji_x0xx_VR.transform.GetComponent<UISprite>();
-		tmp_local_sprite_num_0xxx_VR = obj_score_suji_0xxx_VR.transform.GetComponent<UISprite>();
+		sprite_num_xxx0_VR = obj_score_suji_xxx0_VR.transform.GetComponent<UISprite>();
+		sprite_num_xx0x_VR = obj_score_suji_xx0x_VR.transform.GetComponent<UISprite>();
+		sprite_num_x0xx_VR = obj_score_suji_x0xx_VR.transform.GetComponent<UISprite>();
+		sprite_num_0xxx_VR = obj_score_suji_0xxx_VR.transform.GetComponent<UISprite>();
 	}
 	
 	void CountDownInit ()
@@ -107,17 +107,17 @@ public class GameModeGame_Score : MonoBehaviour {
 	/// </summary>
 	public void ScoreSet (int sc)
 	{
-		NumCh ( TimeSub(4,4, sc) , tmp_local_sprite_num_xxx0 );
-		NumCh ( TimeSub(4,3, sc) , tmp_local_sprite_num_xx0x );
-		NumCh ( TimeSub(4,2, sc) , tmp_local_sprite_num_x0xx );
-		NumCh ( TimeSub(4,1, sc) , tmp_local_sprite_num_0xxx );
+		NumCh ( TimeSub(4,4, sc) , sprite_num_xxx0 );
+		NumCh ( TimeSub(4,3, sc) , sprite_num_xx0x );
+		NumCh ( TimeSub(4,2, sc) , sprite_num_x0xx );
+		NumCh ( TimeSub(4,1, sc) , sprite_num_0xxx );
 		
 		if (script_game.dive_camera_use_flg == true)
 		{
-		NumCh ( TimeSub(4,4, sc) , tmp_local_sprite_num_xxx0_VR );
-		NumCh ( TimeSub(4,3, sc) , tmp_local_sprite_num_xx0x_VR );
-		NumCh ( TimeSub(4,2, sc) , tmp_local_sprite_num_x0xx_VR );
-		NumCh ( TimeSub(4,1, sc) , tmp_local_sprite_num_0xxx_VR );
+		NumCh ( TimeSub(4,4, sc) , sprite_num_xxx0_VR );
+		NumCh ( TimeSub(4,3, sc) , sprite_num_xx0x_VR );
+		NumCh ( TimeSub(4,2, sc) , sprite_num_x0xx_VR );
+		NumCh ( TimeSub(4,1, sc) , sprite_num_0xxx_VR );
 		}
 	}
 
@@ -199,21 +199,21 @@ public class GameModeGame_Score : MonoBehaviour {
 	}
 	
 	
-	UISprite tmp_local_sprite_score;
+	UISprite sprite_score;
 	
-	UISprite tmp_local_sprite_num_xxx0;
-	UISprite tmp_local_sprite_num_xx0x;
-	UISprite tmp_local_sprite_num_x0xx;
-	UISprite tmp_local_sprite_num_0xxx;
+	UISprite sprite_num_xxx0;
+	UISprite sprite_num_xx0x;
+	UISprite sprite_num_x0xx;
+	UISprite sprite_num_0xxx;
 	
 	
 	
-	UISprite tmp_local_sprite_score_VR;
+	UISprite sprite_score_VR;
 	
-	UISprite tmp_local_sprite_num_xxx0_VR;
-	UISprite tmp_local_sprite_num_xx0x_VR;
-	UISprite tmp_local_sprite_num_x0xx_VR;
-	UISprite tmp_local_sprite_num_0xxx_VR;
+	UISprite sprite_num_xxx0_VR;
+	UISprite sprite_num_xx0x_VR;
+	UISprite sprite_num_x0xx_VR;
+	UISprite sprite_num_0xxx_VR;
 	
 	
 	float scroll_y;

@@ -37,18 +37,18 @@ public class GameModeGame_Time : MonoBehaviour {
 		obj_time_suji_x0_VR = obj_ui_root.transform.FindChild ("SpriteTimeSuji_x0_VR").gameObject;
 		obj_time_suji_0x_VR = obj_ui_root.transform.FindChild ("SpriteTimeSuji_0x_VR").gameObject;
 		
-		tmp_local_sprite_num_x0 = obj_time_suji_x0.transform.GetComponent<UISprite>();
-		tmp_local_sprite_num_0x = obj_time_suji_0x.transform.GetComponent<UISprite>();
+		sprite_num_x0 = obj_time_suji_x0.transform.GetComponent<UISprite>();
+		sprite_num_0x = obj_time_suji_0x.transform.GetComponent<UISprite>();
 		
-		tmp_local_sprite_num_x0_VR = obj_time_suji_x0_VR.transform.GetComponent<UISprite>();
-		tmp_local_sprite_num_0x_VR = obj_time_suji_0x_VR.transform.GetComponent<UISprite>();
+		sprite_num_x0_VR = obj_time_suji_x0_VR.transform.GetComponent<UISprite>();
+		sprite_num_0x_VR = obj_time_suji_0x_VR.transform.GetComponent<UISprite>();
 		
 		// time_float is still 0 before TimeInit runs, so the digits start as 00.
-		NumCh ( TimeSub(2,2, (int)time_float) , tmp_local_sprite_num_x0 );
-		NumCh ( TimeSub(2,1, (int)time_float) , tmp_local_sprite_num_0x );
+		NumCh ( TimeSub(2,2, (int)time_float) , sprite_num_x0 );
+		NumCh ( TimeSub(2,1, (int)time_float) , sprite_num_0x );
 		
-		NumCh ( TimeSub(2,2, (int)time_float) , tmp_local_sprite_num_x0_VR );
-		NumCh ( TimeSub(2,1, (int)time_float) , tmp_local_sprite_num_0x_VR );
+		NumCh ( TimeSub(2,2, (int)time_float) , sprite_num_x0_VR );
+		NumCh ( TimeSub(2,1, (int)time_float) , sprite_num_0x_VR );
 		
 		obj_time.SetActive (false);
 		obj_time_suji_x0.SetActive (false);
@@ -82,11 +82,11 @@ public class GameModeGame_Time : MonoBehaviour {
 	
 	float time_float;
 	
-	UISprite tmp_local_sprite_num_x0;
-	UISprite tmp_local_sprite_num_0x;
+	UISprite sprite_num_x0;
+	UISprite sprite_num_0x;
 	
-	UISprite tmp_local_sprite_num_x0_VR;
-	UISprite tmp_local_sprite_num_0x_VR;
+	UISprite sprite_num_x0_VR;
+	UISprite sprite_num_0x_VR;
 	
 	/// <summary>
 	/// Counts time_float down in real frame time. At the first frame below zero it clamps to 0,
@@ -97,11 +97,11 @@ public class GameModeGame_Time : MonoBehaviour {
 		float tmp_ready_scale_x = 1.0f;
 		float tmp_go_scale = 1.6f;
 		
-		tmp_local_sprite_num_x0 = obj_time_suji_x0.transform.GetComponent<UISprite>();
-		tmp_local_sprite_num_0x = obj_time_suji_0x.transform.GetComponent<UISprite>();
+		sprite_num_x0 = obj_time_suji_x0.transform.GetComponent<UISprite>();
+		sprite_num_0x = obj_time_suji_0x.transform.GetComponent<UISprite>();
 		
-		tmp_local_sprite_num_x0_VR = obj_time_suji_x0_VR.transform.GetComponent<UISprite>();
-		tmp_local_sprite_num_0x_VR = obj_time_suji_0x_VR.transform.GetComponent<UISprite>();
+		sprite_num_x0_VR = obj_time_suji_x0_VR.transform.GetComponent<UISprite>();
+		sprite_num_0x_VR = obj_time_suji_0x_VR.transform.GetComponent<UISprite>();
 		
 		while (true)
 		{
@@ -115,13 +115,13 @@ public class GameModeGame_Time : MonoBehaviour {
 			}
 			
 			// The cast truncates, so 51.9 shows as 51 and the last partial second shows as 00.
-			NumCh ( TimeSub(2,2, (int)time_float) , tmp_local_sprite_num_x0 );
-			NumCh ( TimeSub(2,1, (int)time_float) , tmp_local_sprite_num_0x );
+			NumCh ( TimeSub(2,2, (int)time_float) , sprite_num_x0 );
+			NumCh ( TimeSub(2,1, (int)time_float) , sprite_num_0x );
 			
 			if (script_game.dive_camera_use_flg == true)
 			{
-			NumCh ( TimeSub(2,2, (int)time_float) , tmp_local_sprite_num_x0_VR );
-			NumCh ( TimeSub(2,1, (int)time_float) , tmp_local_sprite_num_0x_VR );
+			NumCh ( TimeSub(2,2, (int)time_float) , sprite_num_x0_VR );
+			NumCh ( TimeSub(2,1, (int)time_float) , sprite_num_0x_VR );
 			}
 			
 			if (time_over_flg == true)//時間0or死亡

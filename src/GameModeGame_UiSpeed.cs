@@ -60,14 +60,14 @@ public class GameModeGame_UiSpeed : MonoBehaviour {
 	//--------------------------------------------------
 	public void UiSpeedInit(){
         //カメラを膨張させた場合は数字の位置が変わる
-        var pos_flg = -0;
+        int pos_hosei_y = 0;
         if (script_game.dive_camera_use_flg)
         {
-            pos_flg = 50;
+            pos_hosei_y = 50;
         }
 
         // With the dive camera on, the row sits 50 units higher, at -260 instead of -310.
-        float km_h_y = -310f + pos_flg;
+        float km_h_y = -310f + pos_hosei_y;
 
         // km/hを中央下部に
 
