@@ -14,7 +14,7 @@ public class hd_car_engine : MonoBehaviour {
 	private const float H_CAR_ENGINE_RPM_ADD_ACCEL = (0.05f);
 	private const float H_CAR_ENGINE_RPM_ADD_BRAKE = (0.04f);
 	// The red-zone shake index runs on from call to call, through entries 0 to 5.
-	private int tmp_red_zone_cur = 0;
+	private int red_zone_cur = 0;
 
 	//----------------------------------------
 	// Init.
@@ -201,10 +201,10 @@ public class hd_car_engine : MonoBehaviour {
 		   && script_game.h_car_race[ ctrl_id ].engine_info.rpm_needle_answer > script_hd_ez_car_engine.H_RPM_RED_ZONE_RATE
 		   ){
 			script_game.h_car_race[ ctrl_id ].engine_info.rpm_needle_answer_red_zone_flg = true;
-			tmp_rpm_needle_answer += tmp_red_zone_add[ tmp_red_zone_cur ];
-			tmp_red_zone_cur++;
-			if( tmp_red_zone_cur > 5 ){
-				tmp_red_zone_cur = 0;
+			tmp_rpm_needle_answer += tmp_red_zone_add[ red_zone_cur ];
+			red_zone_cur++;
+			if( red_zone_cur > 5 ){
+				red_zone_cur = 0;
 			}
 		}
 		

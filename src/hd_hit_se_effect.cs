@@ -22,14 +22,14 @@ public class hd_hit_se_effect : MonoBehaviour {
 	private GameModeGame_AudioSeFire		script_AudioFire;
 	private hd_car_race_car_hit				script_car_hit;
 
-	private	int[]							tmp_local_count;
+	private	int[]							hit_se_weit_count;
 
 	public hd_hit_se_effect () {
 	}
 
 	// Use this for initialization
 	private void Awake () {
-		tmp_local_count		=	new int[ (int)H_HIT_SE_WEIT_COUNT_BUF.MAX ];
+		hit_se_weit_count		=	new int[ (int)H_HIT_SE_WEIT_COUNT_BUF.MAX ];
 
 		//-----
 		script_game				= GameObject.Find("ScriptGame").GetComponent<GameModeGame>();
@@ -47,7 +47,7 @@ public class hd_hit_se_effect : MonoBehaviour {
 		int l_cd;
 
 		for (l_cd=0; l_cd < (int)H_HIT_SE_WEIT_COUNT_BUF.MAX; l_cd++) {
-			tmp_local_count[l_cd]	=	0;
+			hit_se_weit_count[l_cd]	=	0;
 		}
 	}
 
@@ -62,7 +62,7 @@ public class hd_hit_se_effect : MonoBehaviour {
 		bit=script_hd_ez_car_engine.EzCarEngineStatusBitWallHitGet( ctrl_id );
 
 		//とりあえず壁ヒットＳＥ
-		if (tmp_local_count[0] > (int)H_HIT_SE_WEIT_FLAME.MAX) {
+		if (hit_se_weit_count[0] > (int)H_HIT_SE_WEIT_FLAME.MAX) {
 			if((bit & 1) != 0){
 				script_AudioHit.Volume( script_game.h_car_race[ctrl_id].hit_info.wall_hit_angle_rate[0] );
 				script_AudioHit.Play();
@@ -71,9 +71,9 @@ public class hd_hit_se_effect : MonoBehaviour {
 			}
 		}
 		else {
-			tmp_local_count[0]++;
+			hit_se_weit_count[0]++;
 		}
-		if (tmp_local_count[1] > (int)H_HIT_SE_WEIT_FLAME.MAX) {
+		if (hit_se_weit_count[1] > (int)H_HIT_SE_WEIT_FLAME.MAX) {
 			if((bit & 2) != 0){
 				script_AudioHit.Volume( script_game.h_car_race[ctrl_id].hit_info.wall_hit_angle_rate[1] );
 				script_AudioHit.Play();
@@ -81,42 +81,42 @@ public class hd_hit_se_effect : MonoBehaviour {
 			}			
 		}
 		else {
-			tmp_local_count[1]++;
+			hit_se_weit_count[1]++;
 		}
 
-		if (tmp_local_count[2] > (int)H_HIT_SE_WEIT_FLAME.MAX) {
+		if (hit_se_weit_count[2] > (int)H_HIT_SE_WEIT_FLAME.MAX) {
 			if((bit & 4) != 0){
 				script_AudioHit.Volume( script_game.h_car_race[ctrl_id].hit_info.wall_hit_angle_rate[2] );
 				script_AudioHit.Play();
 			}
 		}
 		else {
-			tmp_local_count[2]++;
+			hit_se_weit_count[2]++;
 		}
 
-		if (tmp_local_count[3] > (int)H_HIT_SE_WEIT_FLAME.MAX) {
+		if (hit_se_weit_count[3] > (int)H_HIT_SE_WEIT_FLAME.MAX) {
 			if((bit & 8) != 0){
 				script_AudioHit.Volume( script_game.h_car_race[ctrl_id].hit_info.wall_hit_angle_rate[3] );
 				script_AudioHit.Play();
 			}
 		}
 		else {
-			tmp_local_count[3]++;
+			hit_se_weit_count[3]++;
 		}
 
 		// The reset runs after the play checks, so the frame that plays still sees the old count.
 		// Continuous contact keeps the counter at 0 and stays silent.
 		if ( (bit & 1) != 0) {
-			tmp_local_count[0] = 0;
+			hit_se_weit_count[0] = 0;
 		}
 		if ( (bit & 2) != 0) {
-			tmp_local_count[1] = 0;
+			hit_se_weit_count[1] = 0;
 		}
 		if ( (bit & 4) != 0) {
-			tmp_local_count[2] = 0;
+			hit_se_weit_count[2] = 0;
 		}
 		if ( (bit & 8) != 0) {
-			tmp_local_count[3] = 0;
+			hit_se_weit_count[3] = 0;
 		}
 
 		//車両／対戦車ヒットＳＥ
