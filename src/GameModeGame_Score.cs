@@ -62,15 +62,15 @@ public class GameModeGame_Score : MonoBehaviour {
 		
 		// The digit sprites are filled before the objects are hidden below, so they already show a
 		// value on first reveal. At this point score still holds its default of 0.
-		NumCh (TimeSub (4,4, score) , sprite_num_xxx0);
-		NumCh (TimeSub (4,3, score) , sprite_num_xx0x);
-		NumCh (TimeSub (4,2, score) , sprite_num_x0xx);
-		NumCh (TimeSub (4,1, score) , sprite_num_0xxx);
+		NumCh (KetaGet (4,4, score) , sprite_num_xxx0);
+		NumCh (KetaGet (4,3, score) , sprite_num_xx0x);
+		NumCh (KetaGet (4,2, score) , sprite_num_x0xx);
+		NumCh (KetaGet (4,1, score) , sprite_num_0xxx);
 		
-		NumCh (TimeSub (4,4, score) , sprite_num_xxx0_VR);
-		NumCh (TimeSub (4,3, score) , sprite_num_xx0x_VR);
-		NumCh (TimeSub (4,2, score) , sprite_num_x0xx_VR);
-		NumCh (TimeSub (4,1, score) , sprite_num_0xxx_VR);
+		NumCh (KetaGet (4,4, score) , sprite_num_xxx0_VR);
+		NumCh (KetaGet (4,3, score) , sprite_num_xx0x_VR);
+		NumCh (KetaGet (4,2, score) , sprite_num_x0xx_VR);
+		NumCh (KetaGet (4,1, score) , sprite_num_0xxx_VR);
 		
 		obj_score.SetActive (false);
 		obj_score_suji_xxx0.SetActive (false);
@@ -107,17 +107,17 @@ public class GameModeGame_Score : MonoBehaviour {
 	/// </summary>
 	public void ScoreSet (int sc)
 	{
-		NumCh ( TimeSub(4,4, sc) , sprite_num_xxx0 );
-		NumCh ( TimeSub(4,3, sc) , sprite_num_xx0x );
-		NumCh ( TimeSub(4,2, sc) , sprite_num_x0xx );
-		NumCh ( TimeSub(4,1, sc) , sprite_num_0xxx );
+		NumCh ( KetaGet(4,4, sc) , sprite_num_xxx0 );
+		NumCh ( KetaGet(4,3, sc) , sprite_num_xx0x );
+		NumCh ( KetaGet(4,2, sc) , sprite_num_x0xx );
+		NumCh ( KetaGet(4,1, sc) , sprite_num_0xxx );
 		
 		if (script_game.dive_camera_use_flg == true)
 		{
-		NumCh ( TimeSub(4,4, sc) , sprite_num_xxx0_VR );
-		NumCh ( TimeSub(4,3, sc) , sprite_num_xx0x_VR );
-		NumCh ( TimeSub(4,2, sc) , sprite_num_x0xx_VR );
-		NumCh ( TimeSub(4,1, sc) , sprite_num_0xxx_VR );
+		NumCh ( KetaGet(4,4, sc) , sprite_num_xxx0_VR );
+		NumCh ( KetaGet(4,3, sc) , sprite_num_xx0x_VR );
+		NumCh ( KetaGet(4,2, sc) , sprite_num_x0xx_VR );
+		NumCh ( KetaGet(4,1, sc) , sprite_num_0xxx_VR );
 		}
 	}
 
@@ -171,10 +171,10 @@ public class GameModeGame_Score : MonoBehaviour {
 
 	/// <summary>
 	/// Returns one decimal digit of no2, counted from the left within max_keta digits: get_keta 1
-	/// is the thousands place and 4 the units when max_keta is 4. Example: TimeSub(4,2,1234) gives
+	/// is the thousands place and 4 the units when max_keta is 4. Example: KetaGet(4,2,1234) gives
 	/// 2. Digits above the top place are dropped, so 12345 reads as 2345.
 	/// </summary>
-	int TimeSub (int max_keta , int get_keta ,int no2)	
+	int KetaGet (int max_keta , int get_keta ,int no2)	
 	{
 		int i;
 		int f = 1;

@@ -44,11 +44,11 @@ public class GameModeGame_Time : MonoBehaviour {
 		sprite_num_0x_VR = obj_time_suji_0x_VR.transform.GetComponent<UISprite>();
 		
 		// time_float is still 0 before TimeInit runs, so the digits start as 00.
-		NumCh ( TimeSub(2,2, (int)time_float) , sprite_num_x0 );
-		NumCh ( TimeSub(2,1, (int)time_float) , sprite_num_0x );
+		NumCh ( KetaGet(2,2, (int)time_float) , sprite_num_x0 );
+		NumCh ( KetaGet(2,1, (int)time_float) , sprite_num_0x );
 		
-		NumCh ( TimeSub(2,2, (int)time_float) , sprite_num_x0_VR );
-		NumCh ( TimeSub(2,1, (int)time_float) , sprite_num_0x_VR );
+		NumCh ( KetaGet(2,2, (int)time_float) , sprite_num_x0_VR );
+		NumCh ( KetaGet(2,1, (int)time_float) , sprite_num_0x_VR );
 		
 		obj_time.SetActive (false);
 		obj_time_suji_x0.SetActive (false);
@@ -115,13 +115,13 @@ public class GameModeGame_Time : MonoBehaviour {
 			}
 			
 			// The cast truncates, so 51.9 shows as 51 and the last partial second shows as 00.
-			NumCh ( TimeSub(2,2, (int)time_float) , sprite_num_x0 );
-			NumCh ( TimeSub(2,1, (int)time_float) , sprite_num_0x );
+			NumCh ( KetaGet(2,2, (int)time_float) , sprite_num_x0 );
+			NumCh ( KetaGet(2,1, (int)time_float) , sprite_num_0x );
 			
 			if (script_game.dive_camera_use_flg == true)
 			{
-			NumCh ( TimeSub(2,2, (int)time_float) , sprite_num_x0_VR );
-			NumCh ( TimeSub(2,1, (int)time_float) , sprite_num_0x_VR );
+			NumCh ( KetaGet(2,2, (int)time_float) , sprite_num_x0_VR );
+			NumCh ( KetaGet(2,1, (int)time_float) , sprite_num_0x_VR );
 			}
 			
 			if (time_over_flg == true)//時間0or死亡
@@ -187,7 +187,7 @@ public class GameModeGame_Time : MonoBehaviour {
 	/// Picks one decimal digit from the left, as in the score display, but only up to three places.
 	/// With max_keta 2 a value of 100 or more shows just its last two digits.
 	/// </summary>
-	int TimeSub (int max_keta , int get_keta ,int no2)	
+	int KetaGet (int max_keta , int get_keta ,int no2)	
 	{
 		int i;
 		int f = 1;

@@ -114,18 +114,18 @@ public class GameModeGame_UiSpeed : MonoBehaviour {
         if (wait_time > 0.35f)
         {
     		wait_time = 0f;
-            // TimeSub with get_keta 3 returns the ones digit, 2 the tens and 1 the hundreds, so
+            // KetaGet with get_keta 3 returns the ones digit, 2 the tens and 1 the hundreds, so
             // the xx0 sprite holds the ones digit. For 127 this gives 7, 2 and 1.
-            NumCh(TimeSub(3, 3, no2), sprite_num_xx0);
-            NumCh(TimeSub(3, 2, no2), sprite_num_x0x);
-            NumCh(TimeSub(3, 1, no2), sprite_num_0xx);
+            NumCh(KetaGet(3, 3, no2), sprite_num_xx0);
+            NumCh(KetaGet(3, 2, no2), sprite_num_x0x);
+            NumCh(KetaGet(3, 1, no2), sprite_num_0xx);
             // The VR digits are updated only when the dive camera is in use, so they keep stale
             // values otherwise.
             if (script_game.dive_camera_use_flg)
             {
-                NumCh(TimeSub(3, 3, no2), sprite_num_xx0_VR);
-                NumCh(TimeSub(3, 2, no2), sprite_num_x0x_VR);
-                NumCh(TimeSub(3, 1, no2), sprite_num_0xx_VR);
+                NumCh(KetaGet(3, 3, no2), sprite_num_xx0_VR);
+                NumCh(KetaGet(3, 2, no2), sprite_num_x0x_VR);
+                NumCh(KetaGet(3, 1, no2), sprite_num_0xx_VR);
             }
         }
     }
@@ -151,7 +151,7 @@ public class GameModeGame_UiSpeed : MonoBehaviour {
 	/// max_keta 3, get_keta 1 is the hundreds digit. For a speed of 1234 the hundreds digit is 2,
 	/// so the display reads 234. A negative speed yields a negative remainder, which NumCh ignores.
 	/// </summary>
-	private int TimeSub(int max_keta, int get_keta, int no2) {
+	private int KetaGet(int max_keta, int get_keta, int no2) {
 		int kk;
 		int bi = 1;
 		int num = 0;

@@ -238,19 +238,19 @@ public class GameModeRanking : MonoBehaviour {
 			UISprite		tmp_local_sprite_0xxx	= test_obj_0xxx[i].transform.GetComponent<UISprite>();
 			// The four sprites are placed right to left: xxx0 at x 100 gets the ones digit, 0xxx
 			// at x -20 the thousands digit.
-			NumCh(TimeSub(4,4,ranking_tbl[i].score),tmp_local_sprite_xxx0);
-			NumCh(TimeSub(4,3,ranking_tbl[i].score),tmp_local_sprite_xx0x);
-			NumCh(TimeSub(4,2,ranking_tbl[i].score),tmp_local_sprite_x0xx);
-			NumCh(TimeSub(4,1,ranking_tbl[i].score),tmp_local_sprite_0xxx);
+			NumCh(KetaGet(4,4,ranking_tbl[i].score),tmp_local_sprite_xxx0);
+			NumCh(KetaGet(4,3,ranking_tbl[i].score),tmp_local_sprite_xx0x);
+			NumCh(KetaGet(4,2,ranking_tbl[i].score),tmp_local_sprite_x0xx);
+			NumCh(KetaGet(4,1,ranking_tbl[i].score),tmp_local_sprite_0xxx);
 			if(script_game.dive_camera_use_flg==true){
 				tmp_local_sprite_xxx0	= test_obj_xxx0_VR[i].transform.GetComponent<UISprite>();
 				tmp_local_sprite_xx0x	= test_obj_xx0x_VR[i].transform.GetComponent<UISprite>();
 				tmp_local_sprite_x0xx	= test_obj_x0xx_VR[i].transform.GetComponent<UISprite>();
 				tmp_local_sprite_0xxx	= test_obj_0xxx_VR[i].transform.GetComponent<UISprite>();
-				NumCh(TimeSub(4,4,ranking_tbl[i].score),tmp_local_sprite_xxx0);
-				NumCh(TimeSub(4,3,ranking_tbl[i].score),tmp_local_sprite_xx0x);
-				NumCh(TimeSub(4,2,ranking_tbl[i].score),tmp_local_sprite_x0xx);
-				NumCh(TimeSub(4,1,ranking_tbl[i].score),tmp_local_sprite_0xxx);
+				NumCh(KetaGet(4,4,ranking_tbl[i].score),tmp_local_sprite_xxx0);
+				NumCh(KetaGet(4,3,ranking_tbl[i].score),tmp_local_sprite_xx0x);
+				NumCh(KetaGet(4,2,ranking_tbl[i].score),tmp_local_sprite_x0xx);
+				NumCh(KetaGet(4,1,ranking_tbl[i].score),tmp_local_sprite_0xxx);
 			}
 		}
 
@@ -465,7 +465,7 @@ public class GameModeRanking : MonoBehaviour {
 	}
 
 	//切り捨て
-	int TimeSub(int max_keta,int get_keta , int no2)
+	int KetaGet(int max_keta,int get_keta , int no2)
 	{
 		int		i;
 		int		tmp_local_keta=1;			//ひけた数の下ケタをしめす
