@@ -29,10 +29,10 @@ public class Flick : MonoBehaviour {
 
 
 	//ÀÞ²ÝÃÞ×¸Þ´Ý½Ñ«Þ¯¸Ù ¼Þ¬ÛÊÞØ½Ä
-	private float[] delta_buf_x = new float[3];		//FlickÙÄ¶
-	private float[] delta_buf_y = new float[3];		//FlickÙÄ¶
-	private float[] pos_buf_x = new float[3];		//ºÀÞ¼®İÄÞÆ
-	private float[] pos_buf_y = new float[3];		//ºÀÞ¼®İÄÞÆ
+	private float[] delta_buf_x = new float[(int)TOUCH.COUNT_MAX];		//FlickÙÄ¶
+	private float[] delta_buf_y = new float[(int)TOUCH.COUNT_MAX];		//FlickÙÄ¶
+	private float[] pos_buf_x = new float[(int)TOUCH.COUNT_MAX];		//ºÀÞ¼®İÄÞÆ
+	private float[] pos_buf_y = new float[(int)TOUCH.COUNT_MAX];		//ºÀÞ¼®İÄÞÆ
 
 	//20140401À®İtouchÒ²¯¸
 	private Vector2[] delta_buf = new Vector2[(int)TOUCH.COUNT_MAX];
